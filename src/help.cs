@@ -1,0 +1,49 @@
+using System;
+using UnityEngine;
+using UnityScript.Lang;
+
+[Serializable]
+public class help : MonoBehaviour {
+	public GameObject[] help_all;
+
+	public int page;
+
+	public AudioClip button_sound;
+
+	/// <summary>
+	/// help_all must hold at least one page, or this throws.
+	/// </summary>
+	public virtual void Start() {
+		deactive_all();
+		page = 0;
+		help_all[page].SetActive(true);
+	}
+
+	public virtual void Update() {
+		if (Input.GetMouseButtonDown(0)) {
+			AudioSource.PlayClipAtPoint(button_sound, new Vector3(0, 0, 0));
+			// Each click moves forward one page. Clicking past the last page loads the loading
+			// scene with "main" as the next level.
+			page++;
+			deactive_all();
+			if (page < Extensions.get_length(help_all)) {
+				help_all[page].SetActive(true);
+			} else {
+				loading.levelname = "main";
+				Application.LoadLevel("loading");
+			}
+		}
+	}
+
+	public virtual void deactive_all() {
+		GameObject page_object;
+		var j = 0;
+		var pages = help_all;
+		var max = pages.Length;
+		while (j < max) {
+			page_object = pages[j];
+			page_object.SetActive(false);
+			j++;
+		}
+	}
+}
