@@ -1,0 +1,1 @@
+public static class host { public static void Main(string[] args) {} }
