@@ -1,1 +1,161 @@
-public static class host { public static void Main(string[] args) {} }
+// The host: the start of the game. It plays the engine's part (the scenes built from the scripts
+// and the frame loop) and the device's: each line of standard input is a device action.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public static class host
+{
+	public static void Main(string[] args)
+	{
+		string server = "http://127.0.0.1:8080/";
+		for (int i = 0; i + 1 < args.Length; i += 2)
+		{
+			if (args[i] == "--server") server = args[i + 1];
+			else if (args[i] == "--platform") Application.platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), args[i + 1]);
+		}
+		start(server);
+		string line;
+		while ((line = Console.ReadLine()) != null) act(line);
+	}
+
+	public static void start(string server)
+	{
+		scenes.server = server.EndsWith("/") ? server : server + "/";
+		Engine.build_scene = scenes.build;
+		Engine.load("logo");
+	}
+
+	public static void run(float seconds)
+	{
+		for (int i = 0; i < Math.Round(seconds / Engine.step); i++) Engine.frame();
+	}
+
+	// One device action: tap NAME [x], touch X Y, swipe X1 Y1 X2 Y2 S, click X Y, key K, hold K,
+	// release K, axis NAME V, mouse X Y, type TEXT, wait S, look.
+	public static void act(string line)
+	{
+		string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		if (w.Length == 0) return;
+		Func<int, float> f = i => float.Parse(w[i], CultureInfo.InvariantCulture);
+		switch (w[0])
+		{
+			case "tap": tap(w[1], w.Length > 2 ? f(2) : 0.5f); break;
+			case "touch": touch(new Vector2(f(1), f(2))); break;
+			case "swipe": swipe(new Vector2(f(1), f(2)), new Vector2(f(3), f(4)), f(5)); break;
+			case "click": click(new Vector3(f(1), f(2), 0), 0); break;
+			case "rclick": click(new Vector3(f(1), f(2), 0), 1); break;
+			case "key": Input.keys_down.Add(key(w)); Engine.frame(); Input.keys_up.Add(key(w)); Engine.frame(); break;
+			case "hold": Input.keys.Add(key(w)); Input.keys_down.Add(key(w)); Engine.frame(); break;
+			case "release": Input.keys.Remove(key(w)); Input.keys_up.Add(key(w)); Engine.frame(); break;
+			case "axis": Input.axes[w[1]] = f(2); Engine.frame(); break;
+			case "mouse": Input.mousePosition = new Vector3(f(1), f(2), 0); Engine.frame(); break;
+			case "type": type(line.Trim().Substring(5)); break;
+			case "wait": run(f(1)); break;
+			case "look": Console.Write(look()); break;
+			default: Engine.print("unknown action: " + line); break;
+		}
+	}
+	static string key(string[] w) { return string.Join(" ", w.Skip(1)); }
+
+	// Typing goes to the on-screen keyboard when one is open on a phone, else to the focused text field.
+	public static void type(string text)
+	{
+		TouchScreenKeyboard k = TouchScreenKeyboard.current;
+		bool phone = Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer;
+		if (phone && k != null && !k.done) { k.text = text; k.done = true; }
+		else GUI.typed += text;
+		Engine.frame();
+	}
+
+	// The object that a script's field of that name holds (SCRIPT.FIELD or FIELD), else one so named.
+	public static GameObject find(string name)
+	{
+		string[] parts = name.Split('.');
+		foreach (MonoBehaviour mb in Engine.scripts())
+		{
+			if (parts.Length == 2 && mb.GetType().Name != parts[0]) continue;
+			FieldInfo fi = mb.GetType().GetField(parts[parts.Length - 1]);
+			object v = fi == null ? null : fi.GetValue(mb);
+			if (v is Component && (Component)v) return ((Component)v).gameObject;
+			if (v is GameObject && (GameObject)v) return (GameObject)v;
+		}
+		return Engine.objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
+	}
+
+	// Where on the screen the object can be tapped: a GUI texture's inset, or a point of its collider
+	// that a camera's ray reaches first.
+	public static Vector3? screen_point(GameObject o, float across)
+	{
+		if (o == null || !o.activeInHierarchy) return null;
+		GUITexture g = o.guiTexture;
+		if (g && g.enabled) return new Vector3(g.pixelInset.x + g.pixelInset.width * across, g.pixelInset.y + g.pixelInset.height / 2, 0);
+		Collider c = o.collider;
+		if (!c || !c.enabled) return null;
+		Vector3 at = c.bounds.center + new Vector3((across - 0.5f) * c.bounds.size.x * 0.98f, 0, 0);
+		foreach (Camera cam in Engine.objects.Where(x => x.activeInHierarchy).Select(x => x.camera).Where(x => x && x.enabled))
+		{
+			Vector3 p = cam.WorldToScreenPoint(at);
+			RaycastHit hit;
+			if (p.z > 0 && Physics.Raycast(cam.ScreenPointToRay(p), out hit, 100) && hit.collider == c) return p;
+		}
+		return null;
+	}
+
+	public static bool tap(string name, float across = 0.5f)
+	{
+		Vector3? p = screen_point(find(name), across);
+		if (p == null) { Engine.print("can't tap " + name); return false; }
+		press(p.Value, 0);
+		return true;
+	}
+
+	// A tap: finger and mouse down in one frame, up in the next.
+	static void press(Vector3 p, int button)
+	{
+		Input.mousePosition = p;
+		Input.down[button] = Input.held[button] = true;
+		if (button == 0) Input.touch_list.Add(new Touch { fingerId = 9, position = p, phase = TouchPhase.Began });
+		Engine.frame();
+		Input.up[button] = true;
+		Input.held[button] = false;
+		if (button == 0) set_touch(9, p, TouchPhase.Ended);
+		Engine.frame();
+	}
+	static void click(Vector3 p, int button) { press(p, button); }
+	static void touch(Vector2 p) { press(p, 0); }
+
+	static void set_touch(int finger, Vector2 p, TouchPhase phase)
+	{
+		Input.touch_list.RemoveAll(t => t.fingerId == finger);
+		Input.touch_list.Add(new Touch { fingerId = finger, position = p, phase = phase });
+	}
+
+	// A finger held and moved from one point to another over some seconds.
+	public static void swipe(Vector2 from, Vector2 to, float seconds)
+	{
+		set_touch(1, from, TouchPhase.Began);
+		Engine.frame();
+		int n = Math.Max(1, (int)Math.Round(seconds / Engine.step));
+		for (int i = 1; i <= n; i++) { set_touch(1, Vector2.Lerp(from, to, (float)i / n), TouchPhase.Moved); Engine.frame(); }
+		set_touch(1, to, TouchPhase.Ended);
+		Engine.frame();
+	}
+
+	// What the screen shows: the scene, the texts of active objects and what can be tapped.
+	public static string look()
+	{
+		List<GameObject> live = Engine.objects.Where(o => o.activeInHierarchy).ToList();
+		string s = "scene " + Application.loadedLevelName + "\n";
+		foreach (GameObject o in live)
+		{
+			TextMesh t = o.GetComponent<TextMesh>();
+			if (t && t.text != "" && (!o.renderer || o.renderer.enabled)) s += "  " + o.name + ": " + t.text.Replace("\n", " | ") + "\n";
+		}
+		s += "  buttons: " + string.Join(", ", live.Where(o => screen_point(o, 0.5f) != null).Select(o => o.name)) + "\n";
+		return s;
+	}
+}

@@ -60,9 +60,11 @@ namespace UnityEngine
 		static bool select_all;
 		public static void SetNextControlName(string name) { next_name = name; }
 		public static void FocusControl(string name) { if (focus != name) { focus = name; select_all = true; } }
-		// A field that gains focus has its text selected, so what is typed first replaces it.
+		// A field that gains focus has its text selected, so what is typed first replaces it; a
+		// click outside the field (these fields are off-screen) takes the focus away.
 		public static string TextField(Rect position, string text, int maxLength)
 		{
+			if (Input.down[0]) focus = null;
 			string name = next_name;
 			next_name = null;
 			if (name != null && name == focus && typed.Length > 0)

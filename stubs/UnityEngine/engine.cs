@@ -98,7 +98,12 @@ namespace UnityEngine
 		}
 
 		// A prefab: kept out of the scene, only copied.
-		public static GameObject asset(GameObject o) { o.asset = true; return o; }
+		public static GameObject asset(GameObject o)
+		{
+			o.asset = true;
+			foreach (GameObject d in tree(o)) objects.Remove(d);
+			return o;
+		}
 
 		static MethodInfo clone_method = typeof(object).GetMethod("MemberwiseClone", BindingFlags.NonPublic | BindingFlags.Instance);
 		internal static GameObject copy(GameObject src, out Dictionary<object, object> map)
