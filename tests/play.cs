@@ -49,12 +49,14 @@ public static class play
 		Input.axes.Clear();
 		player_data.notfirst_entergame = false;
 		player_data.data_ready = false;
+		player_data.player_server = "http://127.0.0.1:9/";
 		uLink.Network.Disconnect();
 		uLink.MasterServer.games.Clear();
 		scenes.server = url ?? "http://127.0.0.1:9/";
 		Engine.build_scene = scenes.build;
-		Engine.load(scene);
+		Engine.load("logo");
 		Engine.frame();
+		if (scene != "logo") { Engine.load(scene); Engine.frame(); }
 	}
 
 	// Runs frames until the condition holds, at most some seconds of game time.
