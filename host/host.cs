@@ -35,7 +35,7 @@ public static class host
 	}
 
 	// One device action: tap NAME [x], touch X Y, swipe X1 Y1 X2 Y2 S, click X Y, key K, hold K,
-	// release K, axis NAME V, mouse X Y, type TEXT, wait S, look.
+	// release K, axis NAME V, mouse X Y, type TEXT, wait S, look, pause.
 	public static void act(string line)
 	{
 		string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
@@ -56,6 +56,7 @@ public static class host
 			case "type": type(line.Trim().Substring(5)); break;
 			case "wait": run(f(1)); break;
 			case "look": Console.Write(look()); break;
+			case "pause": Engine.broadcast("OnApplicationPause", true); Engine.frame(); break;
 			default: Engine.print("unknown action: " + line); break;
 		}
 	}

@@ -49,6 +49,7 @@ public static class play
 		Input.axes.Clear();
 		player_data.notfirst_entergame = false;
 		player_data.data_ready = false;
+		player_data.player_cur_tank = 0;
 		player_data.player_server = "http://127.0.0.1:9/";
 		uLink.Network.Disconnect();
 		uLink.MasterServer.games.Clear();
@@ -77,6 +78,22 @@ public static class play
 		open("check", url ?? server());
 		player_data.player_name = "tester";
 		Assert.True(at("main"));
+		Assert.True(until(() => player_data.data_ready));
+		host.run(0.1f);
+	}
+
+	// A request of the game's own, straight to the server (as a match would make it).
+	public static string post(string path, params string[] fields)
+	{
+		var form = new System.Collections.Generic.Dictionary<string, string> { { "game_code", logo.game_code }, { "player_id", player_data.player_id.ToString() } };
+		for (int i = 0; i + 1 < fields.Length; i += 2) form[fields[i]] = fields[i + 1];
+		return new HttpClient().PostAsync(player_data.player_server + path, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
+	}
+	// The garage again, as after a match.
+	public static void reenter()
+	{
+		Engine.load("main");
+		host.run(0.02f);
 		Assert.True(until(() => player_data.data_ready));
 		host.run(0.1f);
 	}
