@@ -9,10 +9,12 @@ public static partial class scenes
 {
 	public static string server = "http://127.0.0.1:8080/";
 	static int slot;
+	static Vector3 ui_origin;
 
 	public static void build(string name)
 	{
 		slot = 0;
+		ui_origin = Vector3.zero;
 		switch (name)
 		{
 			case "logo": logo(); break;
@@ -55,7 +57,7 @@ public static partial class scenes
 	static GameObject button(string name, GameObject parent)
 	{
 		GameObject b = obj(name, parent, typeof(Collider), typeof(Renderer));
-		b.transform.position = new Vector3(-7.5f + slot % 16, 4 - slot / 16 * 0.9f, 10);
+		b.transform.position = ui_origin + new Vector3(-7.5f + slot % 16, 4 - slot / 16 * 0.9f, 10);
 		b.transform.localScale = new Vector3(0.8f, 0.6f, 0.1f);
 		slot++;
 		return b;

@@ -1,0 +1,45 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class battle_tests
+{
+	static tank_con battle()
+	{
+		play.garage();
+		foreach (string b in new[] { "button_battle", "button_deathmatch", "button_host" }) { Assert.True(host.tap(b), b); host.run(0.2f); }
+		Assert.True(play.at("test_tank3", 2));
+		Assert.True(play.until(() => host.find("cam_con.tank_con") != null, 4));
+		return host.find("cam_con.tank_con").GetComponent<tank_con>();
+	}
+
+	[Fact]
+	public void J25_hosting_starts_a_server_registers_the_game_and_spawns_the_tank()
+	{
+		tank_con t = battle();
+		Assert.True(uLink.Network.isServer);
+		uLink.HostData game = uLink.MasterServer.games[uLink.MasterServer.ipAddress + ":23466"].Single();
+		Assert.Equal(player_data.back_id + "/0", game.comment);
+		Assert.Equal("wot_deathmatch", game.gameType);
+		Assert.NotNull(Terrain.activeTerrain);
+		Assert.True(t.GetComponent<uLink.NetworkView>().isMine);
+		Assert.Equal(player_data.player_name, t.player_name);
+		Assert.True(host.find("fire_button").guiTexture.enabled);
+		Assert.Contains(Engine.output, l => l.Contains("ENTERED GAME") || l.Contains("server_initialized!"));
+	}
+
+	[Fact]
+	public void J26_the_tank_takes_the_garage_stats_and_spawns_at_a_spawn_point()
+	{
+		tank_con t = battle();
+		host.run(1);
+		Assert.Equal((int)player_data.final_armor, t.tank_hp);
+		Assert.Equal(player_data.final_speed, t.tank_speed);
+		Assert.Equal(player_data.final_reload, t.tank_reload_time);
+		Assert.Equal(player_data.wot_dead_time, t.tank_dead_time);
+		Assert.Equal((int)player_data.final_damage, t.weapon_con.hit_damage);
+		Assert.Equal(999999999, player_data_ingame.player_direct_count[0]);
+		Assert.Contains(pos_manager.pos, p => Vector3.Distance(new Vector3(p.x, 0, p.z), new Vector3(t.transform.position.x, 0, t.transform.position.z)) < 18);
+		Assert.InRange(t.transform.position.y, 0.9f, 6);
+	}
+}
