@@ -43,3 +43,30 @@ public class battle_tests
 		Assert.InRange(t.transform.position.y, 0.9f, 6);
 	}
 }
+
+public class battle_fire_tests
+{
+	[Fact]
+	public void J28_firing_reloads_launches_the_shell_and_counts_paid_ammo()
+	{
+		play.garage();
+		player_data.direct_ammo_gem[0] = 1;
+		foreach (string b in new[] { "button_battle", "button_deathmatch", "button_host" }) { Assert.True(host.tap(b), b); host.run(0.2f); }
+		Assert.True(play.until(() => host.find("cam_con.tank_con") != null, 8));
+		tank_con t = host.find("cam_con.tank_con").GetComponent<tank_con>();
+		host.run(1);
+		Assert.Equal(2, t.weapon_paid_type);
+		Assert.True(host.tap("fire_button"));
+		Assert.Equal(1, player_data_ingame.used_direct_gem);
+		Assert.Equal(0, player_data_ingame.player_direct_count[2]);
+		Assert.True(t.reload_time > 0);
+		Assert.Single(Engine.objects, o => o.name == "paodan_hit(Clone)" && o.activeInHierarchy);
+		host.run(0.2f);
+		Assert.Equal(0, t.weapon_paid_type);
+		Assert.True(host.tap("change_button"));
+		Assert.Equal(1, t.weapon_type);
+		Assert.Equal(3, t.weapon_paid_type);
+		Assert.True(host.tap("change_button"));
+		Assert.Equal(0, t.weapon_type);
+	}
+}
