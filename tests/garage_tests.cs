@@ -120,7 +120,11 @@ public class garage_tests
 		play.reenter();
 		Assert.Equal(40, player_data.player_tank_damaged[0]);
 		Assert.True(play.shown("button_repair") && play.shown("button_battle"));
+		player_data.player_coin = 99;
 		tap("button_repair");
+		no_request("iap_coin_bar");
+		player_data.player_coin = 2150;
+		tap("button_iap_coin_back", "button_repair");
 		Assert.Equal(2150 - 100, player_data.player_coin);
 		Assert.Equal(1, player_data.player_tank_in_repair[0]);
 		Assert.False(play.shown("button_battle"));
