@@ -51,7 +51,7 @@ public static class host
 			case "key": Input.keys_down.Add(key(w)); Engine.frame(); Input.keys_up.Add(key(w)); Engine.frame(); break;
 			case "hold": Input.keys.Add(key(w)); Input.keys_down.Add(key(w)); Engine.frame(); break;
 			case "release": Input.keys.Remove(key(w)); Input.keys_up.Add(key(w)); Engine.frame(); break;
-			case "axis": Input.axes[w[1]] = f(2); Engine.frame(); break;
+			case "axis": Input.axes[string.Join(" ", w.Skip(1).Take(w.Length - 2))] = f(w.Length - 1); Engine.frame(); break;
 			case "mouse": Input.mousePosition = new Vector3(f(1), f(2), 0); Engine.frame(); break;
 			case "type": type(line.Trim().Substring(5)); break;
 			case "wait": run(f(1)); break;

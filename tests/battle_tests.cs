@@ -4,7 +4,7 @@ using Xunit;
 
 public class battle_tests
 {
-	static tank_con battle()
+	public static tank_con battle()
 	{
 		play.garage();
 		foreach (string b in new[] { "button_battle", "button_deathmatch", "button_host" }) { Assert.True(host.tap(b), b); host.run(0.2f); }
@@ -29,6 +29,26 @@ public class battle_tests
 	}
 
 	[Fact]
+	public void J25_joining_takes_the_battlefield_from_the_comment_and_spawns_after_3_seconds()
+	{
+		play.garage();
+		foreach (string master in new[] { "master1.local:23466", "master2.local:23466" })
+			uLink.MasterServer.at(master).Add(new uLink.HostData { gameType = "wot_teamfight", gameName = "them", comment = "2/500", connectedPlayers = 1, playerLimit = 8 });
+		foreach (string b in new[] { "button_battle", "button_teamfight" }) { Assert.True(host.tap(b), b); host.run(0.2f); }
+		host.run(1.2f);
+		Assert.True(host.tap("server_0"));
+		Assert.True(play.at("test_tank3", 2));
+		Assert.True(play.until(() => uLink.Network.peerType == uLink.NetworkPeerType.Client, 1));
+		Assert.Contains(Engine.objects, o => o.name == "battlefield_2(Clone)");
+		host.run(2.5f);
+		Assert.DoesNotContain(Engine.objects, o => o.GetComponent<tank_con>() && o.activeInHierarchy);
+		Assert.True(play.until(() => host.find("cam_con.tank_con") != null, 3));
+		tank_con t = host.find("cam_con.tank_con").GetComponent<tank_con>();
+		Assert.Equal("grounp_01", t.transform.parent.gameObject.name);
+		Assert.Equal(2, uLink.MasterServer.PollHostList()[0].connectedPlayers);
+	}
+
+	[Fact]
 	public void J26_the_tank_takes_the_garage_stats_and_spawns_at_a_spawn_point()
 	{
 		tank_con t = battle();
@@ -41,6 +61,62 @@ public class battle_tests
 		Assert.Equal(999999999, player_data_ingame.player_direct_count[0]);
 		Assert.Contains(pos_manager.pos, p => Vector3.Distance(new Vector3(p.x, 0, p.z), new Vector3(t.transform.position.x, 0, t.transform.position.z)) < 18);
 		Assert.InRange(t.transform.position.y, 0.9f, 6);
+	}
+}
+
+public class battle_drive_tests
+{
+	[Fact]
+	public void J27_touches_drive_aim_zoom_and_the_turret_follows_the_camera()
+	{
+		tank_con t = battle_tests.battle();
+		cam_con c = host.find("cam_con").GetComponent<cam_con>();
+		host.run(1.5f);
+		Vector3 start = t.transform.position;
+		Vector3 yaw = c.transform.forward, turret = t.paotai.transform.up;
+		host.act("swipe 300 200 300 400 2");
+		Assert.True(Vector3.Distance(start, t.transform.position) > 3, "moved " + Vector3.Distance(start, t.transform.position));
+		Assert.NotEqual(0f, t.lvdai.renderer.material.mainTextureOffset.x);
+		host.act("swipe 1000 400 1200 400 2");
+		Assert.True(Vector3.Distance(yaw, c.transform.forward) > 0.3f);
+		host.run(1);
+		Assert.True(Vector3.Distance(turret, t.paotai.transform.up) > 0.3f);
+		Assert.True(host.tap("aim_button"));
+		host.run(1);
+		Assert.False(c.camera.enabled);
+		Assert.True(t.camera_aim.activeInHierarchy);
+		Assert.Same(t.camera_aim.camera, c.mark_sys.camera_cache);
+		Assert.True(host.tap("aim_button"));
+		host.run(1);
+		Assert.True(c.camera.enabled);
+		Assert.Same(c.camera, c.mark_sys.camera_cache);
+	}
+
+	[Fact]
+	public void J27_desktop_keys_and_mouse_drive_fire_change_and_zoom()
+	{
+		tank_con t = battle_tests.battle();
+		Application.platform = RuntimePlatform.WindowsPlayer;
+		cam_con c = host.find("cam_con").GetComponent<cam_con>();
+		host.run(1.5f);
+		Vector3 start = t.transform.position;
+		host.act("axis Vertical 1");
+		host.run(2);
+		host.act("axis Vertical 0");
+		Assert.True(Vector3.Distance(start, t.transform.position) > 3);
+		Vector3 yaw = c.transform.forward;
+		for (int i = 0; i < 20; i++) host.act("axis Mouse X 1");
+		Assert.True(Vector3.Distance(yaw, c.transform.forward) > 0.3f);
+		host.act("key space");
+		Assert.True(t.reload_time > 0);
+		host.act("key left alt");
+		Assert.Equal(1, t.weapon_type);
+		Input.held[1] = true;
+		host.run(1);
+		Assert.False(c.camera.enabled);
+		Input.held[1] = false;
+		host.run(1);
+		Assert.True(c.camera.enabled);
 	}
 }
 
