@@ -124,7 +124,7 @@ public static partial class scenes
 		GameObject root = obj("tank_" + id, null, typeof(Rigidbody), typeof(Collider), typeof(AudioSource), typeof(uLink.NetworkView), typeof(lod_con), typeof(tank_con), typeof(weapon_con), typeof(tank_net_syc));
 		root.tag = "Player";
 		root.rigidbody.mass = 1000;
-		root.collider.size = new Vector3(3, 2, 5);
+		root.collider.size = new Vector3(3, 3, 5);
 		lod_con l = root.GetComponent<lod_con>();
 		tank_con t = root.GetComponent<tank_con>();
 		weapon_con w = root.GetComponent<weapon_con>();
@@ -132,7 +132,7 @@ public static partial class scenes
 		uLink.NetworkView v = root.GetComponent<uLink.NetworkView>();
 		l.tank_body = obj("body", root, typeof(Renderer));
 		l.tank_paotai = obj("paotai", root, typeof(Renderer));
-		l.tank_paotai.transform.localPosition = new Vector3(0, 1, 0);
+		l.tank_paotai.transform.localPosition = new Vector3(0, 0.8f, 0);
 		l.tank_paotai.transform.localRotation = Quaternion.Euler(-90, 0, 0);
 		l.tank_paoguan = obj("paoguan", l.tank_paotai, typeof(Renderer));
 		l.tank_paoguan.transform.localPosition = new Vector3(0, -1, 0.3f);

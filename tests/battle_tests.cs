@@ -4,10 +4,11 @@ using Xunit;
 
 public class battle_tests
 {
-	public static tank_con battle()
+	public static tank_con battle(string mode = "button_deathmatch", float graphic = 0)
 	{
 		play.garage();
-		foreach (string b in new[] { "button_battle", "button_deathmatch", "button_host" }) { Assert.True(host.tap(b), b); host.run(0.2f); }
+		player_data.graphic = graphic;
+		foreach (string b in new[] { "button_battle", mode, "button_host" }) { Assert.True(host.tap(b), b); host.run(0.2f); }
 		Assert.True(play.at("test_tank3", 2));
 		Assert.True(play.until(() => host.find("cam_con.tank_con") != null, 4));
 		return host.find("cam_con.tank_con").GetComponent<tank_con>();
@@ -144,5 +145,100 @@ public class battle_fire_tests
 		Assert.Equal(3, t.weapon_paid_type);
 		Assert.True(host.tap("change_button"));
 		Assert.Equal(0, t.weapon_type);
+	}
+}
+
+public class battle_other_tests
+{
+	// Another player joins with a tank 15 m ahead of our gun: this game's copy of it, and the one
+	// that player's own game holds (the test plays that player through it).
+	static tank_con[] other(tank_con us, string group = "aaa", string name = "enemy", int player = 2, float ahead_by = 15)
+	{
+		GameObject prefab = host.find("network_manager").GetComponent<network_manager>().tank_all[1];
+		uLink.NetworkPlayer p = new uLink.NetworkPlayer(player);
+		uLink.Network.join(p);
+		GameObject copy = uLink.Network.instantiate_for(p, prefab, new Vector3(0, 5, 0), prefab.transform.rotation);
+		GameObject theirs = uLink.Network.copy_for(p, copy.GetComponent<uLink.NetworkView>());
+		theirs.GetComponent<uLink.NetworkView>().RPC("setup_tank", uLink.RPCMode.AllBuffered, group, name, 70 + player, 300);
+		host.run(0.5f);
+		Vector3 ahead = us.paoguan.transform.position - us.paoguan.transform.up * ahead_by;
+		theirs.transform.position = new Vector3(ahead.x, 1, ahead.z);
+		host.run(1.5f);
+		return new[] { copy.GetComponent<tank_con>(), theirs.GetComponent<tank_con>() };
+	}
+
+	[Fact]
+	public void J29_J31_a_shell_damages_another_players_tank_scores_the_kill_and_the_copy_follows()
+	{
+		tank_con t = battle_tests.battle();
+		player_data.invert_y = 1;
+		host.act("swipe 1000 400 1000 300 1");
+		host.run(1);
+		tank_con[] enemy = other(t);
+		Assert.True(Vector3.Distance(enemy[0].transform.position, enemy[1].transform.position) < 0.5f);
+		int hp = enemy[1].tank_cur_hp;
+		Assert.True(host.tap("fire_button"));
+		Assert.True(play.until(() => enemy[1].tank_cur_hp < hp, 2));
+		Assert.Contains(Engine.output, l => l.Contains("get damage") && l.Contains("enemy name: tester"));
+		host.run(0.2f);
+		Assert.Equal(enemy[1].tank_cur_hp, enemy[0].tank_cur_hp);
+		enemy[1].tank_cur_hp = 1;
+		Assert.True(play.until(() => t.reload_time <= 0, 10));
+		Assert.True(host.tap("fire_button"));
+		Assert.True(play.until(() => t.player_score == 1, 2));
+		Assert.True(play.until(() => enemy[0].dead, 1));
+		Assert.True(play.until(() => enemy[0].player_dead == 1, 1));
+		Assert.True(enemy[0].tank_feixu.activeInHierarchy);
+		Assert.Equal("tester  KILLED  enemy  WITH  ", play.text("text_info01"));
+	}
+
+	[Fact]
+	public void J30_falling_off_the_map_kills_the_tank_and_it_respawns_after_its_dead_time()
+	{
+		tank_con t = battle_tests.battle();
+		host.run(1.5f);
+		t.transform.position = new Vector3(-2100, 5, 0);
+		Assert.True(play.until(() => t.dead, 8));
+		Assert.Equal("tester  KILLED HIMSELF!", play.text("text_info01"));
+		Assert.True(t.tank_feixu.activeInHierarchy);
+		Assert.False(t.tank_body.activeInHierarchy);
+		host.run(t.tank_dead_time - 1);
+		Assert.True(t.dead);
+		Assert.True(play.until(() => !t.dead, 2));
+		Assert.Equal(t.tank_hp, t.tank_cur_hp);
+		Assert.Contains(pos_manager.pos, p => Vector3.Distance(new Vector3(p.x, 0, p.z), new Vector3(t.transform.position.x, 0, t.transform.position.z)) < 18);
+	}
+
+	[Fact]
+	public void J41_markers_label_enemies_and_allies_in_view()
+	{
+		tank_con t = battle_tests.battle("button_teamfight");
+		host.run(1.5f);
+		other(t, "grounp_01", "friend", 2);
+		other(t, "grounp_02", "foe", 3, 25);
+		host.run(1);
+		mark_sys m = host.find("mark_sys").GetComponent<mark_sys>();
+		int foe = System.Array.FindIndex(m.enemy_name_all, n => n == "foe");
+		Assert.Equal("TANK 1", m.enemy_tank_textmesh[foe].text);
+		Assert.NotEqual(Vector3.zero, m.target_point_all[foe].transform.localPosition);
+		int friend = System.Array.FindIndex(m.player_name_all, n => n == "friend");
+		Assert.Equal("friend", m.player_name_textmesh[friend].text);
+		Assert.NotEqual(Vector3.zero, m.player_target_point_all[friend].transform.localPosition);
+		Assert.DoesNotContain("tester", m.player_name_all);
+	}
+
+	[Fact]
+	public void J42_far_tanks_show_their_simple_models()
+	{
+		tank_con t = battle_tests.battle("button_deathmatch", 0.5f);
+		host.run(1.5f);
+		tank_con near = other(t, "aaa", "near", 2, 5)[0], far = other(t, "aaa", "far", 3, 120)[0];
+		host.run(1);
+		lod_con l = far.GetComponent<lod_con>();
+		Assert.Equal(40, l.lod_dis, 3);
+		Assert.True(l.lod_tank_body.renderer.enabled);
+		Assert.False(l.tank_body.renderer.enabled);
+		Assert.True(near.GetComponent<lod_con>().tank_body.renderer.enabled);
+		Assert.False(near.GetComponent<lod_con>().lod_tank_body.renderer.enabled);
 	}
 }

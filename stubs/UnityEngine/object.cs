@@ -39,7 +39,8 @@ namespace UnityEngine
 	public class GameObject : Object
 	{
 		public string tag = "Untagged";
-		internal bool active = true, asset;
+		// away: a copy that another player's game holds (uLink); it runs, but Find and physics here don't see it.
+		internal bool active = true, asset, away;
 		internal List<Component> components = new List<Component>();
 
 		public GameObject() : this("New Game Object") {}
@@ -87,7 +88,7 @@ namespace UnityEngine
 		public Light light { get { return GetComponent<Light>(); } }
 		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
 
-		static IEnumerable<GameObject> live { get { return Engine.objects.Where(o => !o.destroyed && o.activeInHierarchy); } }
+		static IEnumerable<GameObject> live { get { return Engine.objects.Where(o => !o.destroyed && !o.away && o.activeInHierarchy); } }
 		public static GameObject Find(string name) { return live.FirstOrDefault(o => o.name == name); }
 		public static GameObject FindWithTag(string tag) { return live.FirstOrDefault(o => o.tag == tag); }
 		public static GameObject[] FindGameObjectsWithTag(string tag) { return live.Where(o => o.tag == tag).ToArray(); }
@@ -121,6 +122,7 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool awake, started;
+		internal override void copied() { awake = started = false; }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.start_routine(this, routine); }
 		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return Engine.start_routine(this, routine); }

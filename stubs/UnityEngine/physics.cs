@@ -69,7 +69,7 @@ namespace UnityEngine
 
 		static List<Collider> colliders()
 		{
-			return Engine.objects.Where(o => !o.destroyed && o.activeInHierarchy).SelectMany(o => o.components.OfType<Collider>())
+			return Engine.objects.Where(o => !o.destroyed && !o.away && o.activeInHierarchy).SelectMany(o => o.components.OfType<Collider>())
 				.Where(c => c.enabled && !(c is WheelCollider)).ToList();
 		}
 
@@ -110,17 +110,19 @@ namespace UnityEngine
 			}).ToArray();
 		}
 
-		static float ground(out bool any)
+		// The terrain's height where its collider spans; off its edge there is no ground.
+		static float ground(Vector3 at, out bool any)
 		{
 			Terrain t = Terrain.activeTerrain;
-			any = t != null;
+			Bounds b = t && t.collider ? t.collider.bounds : new Bounds(at, Vector3.zero);
+			any = t != null && at.x >= b.min.x && at.x <= b.max.x && at.z >= b.min.z && at.z <= b.max.z;
 			return any ? t.transform.position.y : 0;
 		}
 		static float half(Rigidbody r) { Collider c = r.collider; return c ? c.bounds.size.y / 2 : 0; }
 		internal static bool grounded(Rigidbody r)
 		{
 			bool any;
-			float g = ground(out any);
+			float g = ground(r.transform.position, out any);
 			return any && r.transform.position.y - half(r) <= g + 0.05f;
 		}
 
@@ -147,7 +149,7 @@ namespace UnityEngine
 				Vector3 spin = r.angularVelocity * Mathf.Rad2Deg * dt + new Vector3(0, turn * dt, 0);
 				if (spin != Vector3.zero) r.transform.rotation = Quaternion.AngleAxis(spin.magnitude, spin) * r.transform.rotation;
 				bool any;
-				float g = ground(out any);
+				float g = ground(r.transform.position, out any);
 				if (any && r.transform.position.y - half(r) < g)
 				{
 					Vector3 p = r.transform.position; p.y = g + half(r); r.transform.position = p;

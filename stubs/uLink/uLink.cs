@@ -134,6 +134,7 @@ namespace uLink
 			go.transform.position = position;
 			go.transform.rotation = rotation;
 			foreach (NetworkView v in go.GetComponentsInChildren(typeof(NetworkView)).Cast<NetworkView>()) { v.id = id; v.owner = owner; v.holder = holder; }
+			foreach (GameObject o in Engine.tree(go)) o.away = holder != null;
 			Engine.wake(go);
 			return go;
 		}
