@@ -35,7 +35,8 @@ public static class host
 	}
 
 	// One device action: tap NAME [x], touch X Y, swipe X1 Y1 X2 Y2 S, click X Y, key K, hold K,
-	// release K, axis NAME V, mouse X Y, type TEXT, wait S, look, pause.
+	// release K, axis NAME V, mouse X Y, type TEXT, wait S, look, pause; in a match, other players:
+	// join NAME [GROUP] [METERS], leave PLAYER, and disconnect (this game's connection is lost).
 	public static void act(string line)
 	{
 		string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
@@ -57,10 +58,32 @@ public static class host
 			case "wait": run(f(1)); break;
 			case "look": Console.Write(look()); break;
 			case "pause": Engine.broadcast("OnApplicationPause", true); Engine.frame(); break;
+			case "join": join(w[1], w.Length > 2 ? w[2] : "aaa", w.Length > 3 ? f(3) : 15); break;
+			case "leave": uLink.Network.leave(new uLink.NetworkPlayer((int)f(1))); Engine.frame(); break;
+			case "disconnect": uLink.Network.lose_connection(); Engine.frame(); break;
 			default: Engine.print("unknown action: " + line); break;
 		}
 	}
 	static string key(string[] w) { return string.Join(" ", w.Skip(1)); }
+
+	// Another player (2, 3, ...) joins with a tank some meters ahead of our gun: this game's copy of it,
+	// and the one that player's own game holds, which plays them.
+	public static tank_con[] join(string name, string group = "aaa", float meters = 15)
+	{
+		GameObject prefab = find("network_manager").GetComponent<network_manager>().tank_all[1];
+		uLink.NetworkPlayer p = new uLink.NetworkPlayer(uLink.Network.connections + 2);
+		uLink.Network.join(p);
+		GameObject copy = uLink.Network.instantiate_for(p, prefab, new Vector3(0, 5, 0), prefab.transform.rotation);
+		GameObject theirs = uLink.Network.copy_for(p, copy.GetComponent<uLink.NetworkView>());
+		theirs.GetComponent<uLink.NetworkView>().RPC("setup_tank", uLink.RPCMode.AllBuffered, group, name, 70 + p.id, 300);
+		run(0.5f);
+		Transform gun = find("cam_con.tank_con").GetComponent<tank_con>().paoguan.transform;
+		Vector3 ahead = gun.position - gun.up * meters;
+		theirs.transform.position = new Vector3(ahead.x, 1, ahead.z);
+		run(1.5f);
+		Engine.print(name + " is player " + p.id);
+		return new[] { copy.GetComponent<tank_con>(), theirs.GetComponent<tank_con>() };
+	}
 
 	// Typing goes to the on-screen keyboard when one is open on a phone, else to the focused text field.
 	public static void type(string text)

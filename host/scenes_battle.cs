@@ -80,7 +80,7 @@ public static partial class scenes
 	static GameObject[] marks(string name, GameObject parent, int count)
 	{
 		GameObject[] all = new GameObject[count];
-		for (int i = 0; i < count; i++) all[i] = obj(name + i, parent, typeof(Renderer));
+		for (int i = 0; i < count; i++) { all[i] = obj(name + i, parent, typeof(Renderer)); all[i].SetActive(false); }
 		return all;
 	}
 	// A label over a tank: its player's name, and under it its tank's name.

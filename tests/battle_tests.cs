@@ -4,10 +4,10 @@ using Xunit;
 
 public class battle_tests
 {
-	public static tank_con battle(string mode = "button_deathmatch", float graphic = 0)
+	// Hosts a match from the garage: a new player's, or the one that the test has opened.
+	public static tank_con battle(string mode = "button_deathmatch", bool new_player = true)
 	{
-		play.garage();
-		player_data.graphic = graphic;
+		if (new_player) play.garage();
 		foreach (string b in new[] { "button_battle", mode, "button_host" }) { Assert.True(host.tap(b), b); host.run(0.2f); }
 		Assert.True(play.at("test_tank3", 2));
 		Assert.True(play.until(() => host.find("cam_con.tank_con") != null, 4));
@@ -128,9 +128,7 @@ public class battle_fire_tests
 	{
 		play.garage();
 		player_data.direct_ammo_gem[0] = 1;
-		foreach (string b in new[] { "button_battle", "button_deathmatch", "button_host" }) { Assert.True(host.tap(b), b); host.run(0.2f); }
-		Assert.True(play.until(() => host.find("cam_con.tank_con") != null, 8));
-		tank_con t = host.find("cam_con.tank_con").GetComponent<tank_con>();
+		tank_con t = battle_tests.battle("button_deathmatch", false);
 		host.run(1);
 		Assert.Equal(2, t.weapon_paid_type);
 		Assert.True(host.tap("fire_button"));
@@ -150,23 +148,6 @@ public class battle_fire_tests
 
 public class battle_other_tests
 {
-	// Another player joins with a tank 15 m ahead of our gun: this game's copy of it, and the one
-	// that player's own game holds (the test plays that player through it).
-	static tank_con[] other(tank_con us, string group = "aaa", string name = "enemy", int player = 2, float ahead_by = 15)
-	{
-		GameObject prefab = host.find("network_manager").GetComponent<network_manager>().tank_all[1];
-		uLink.NetworkPlayer p = new uLink.NetworkPlayer(player);
-		uLink.Network.join(p);
-		GameObject copy = uLink.Network.instantiate_for(p, prefab, new Vector3(0, 5, 0), prefab.transform.rotation);
-		GameObject theirs = uLink.Network.copy_for(p, copy.GetComponent<uLink.NetworkView>());
-		theirs.GetComponent<uLink.NetworkView>().RPC("setup_tank", uLink.RPCMode.AllBuffered, group, name, 70 + player, 300);
-		host.run(0.5f);
-		Vector3 ahead = us.paoguan.transform.position - us.paoguan.transform.up * ahead_by;
-		theirs.transform.position = new Vector3(ahead.x, 1, ahead.z);
-		host.run(1.5f);
-		return new[] { copy.GetComponent<tank_con>(), theirs.GetComponent<tank_con>() };
-	}
-
 	[Fact]
 	public void J29_J31_a_shell_damages_another_players_tank_scores_the_kill_and_the_copy_follows()
 	{
@@ -174,7 +155,7 @@ public class battle_other_tests
 		player_data.invert_y = 1;
 		host.act("swipe 1000 400 1000 300 1");
 		host.run(1);
-		tank_con[] enemy = other(t);
+		tank_con[] enemy = host.join("enemy");
 		Assert.True(Vector3.Distance(enemy[0].transform.position, enemy[1].transform.position) < 0.5f);
 		int hp = enemy[1].tank_cur_hp;
 		Assert.True(host.tap("fire_button"));
@@ -214,8 +195,8 @@ public class battle_other_tests
 	{
 		tank_con t = battle_tests.battle("button_teamfight");
 		host.run(1.5f);
-		other(t, "grounp_01", "friend", 2);
-		other(t, "grounp_02", "foe", 3, 25);
+		host.join("friend", "grounp_01");
+		host.join("foe", "grounp_02", 25);
 		host.run(1);
 		mark_sys m = host.find("mark_sys").GetComponent<mark_sys>();
 		int foe = System.Array.FindIndex(m.enemy_name_all, n => n == "foe");
@@ -230,9 +211,11 @@ public class battle_other_tests
 	[Fact]
 	public void J42_far_tanks_show_their_simple_models()
 	{
-		tank_con t = battle_tests.battle("button_deathmatch", 0.5f);
+		play.garage();
+		player_data.graphic = 0.5f;
+		tank_con t = battle_tests.battle("button_deathmatch", false);
 		host.run(1.5f);
-		tank_con near = other(t, "aaa", "near", 2, 5)[0], far = other(t, "aaa", "far", 3, 120)[0];
+		tank_con near = host.join("near", "aaa", 5)[0], far = host.join("far", "aaa", 120)[0];
 		host.run(1);
 		lod_con l = far.GetComponent<lod_con>();
 		Assert.Equal(40, l.lod_dis, 3);
