@@ -233,7 +233,7 @@ namespace UnityEngine
 		{
 			next_level = null;
 			foreach (GameObject o in objects) { o.destroyed = true; foreach (Component c in o.components) c.destroyed = true; }
-			objects.Clear(); routines.Clear(); invokes.Clear(); doomed.Clear();
+			objects.Clear(); routines.Clear(); invokes.Clear(); doomed.Clear(); requests.Clear();
 			Application.loadedLevelName = level;
 			print("scene: " + level);
 			building = true;
