@@ -15,6 +15,7 @@ public static class host
 		for (int i = 0; i + 1 < args.Length; i += 2)
 		{
 			if (args[i] == "--server") server = args[i + 1];
+			else if (args[i] == "--prefs") PlayerPrefs.load(args[i + 1]);
 			else if (args[i] == "--platform") Application.platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), args[i + 1]);
 		}
 		start(server);
@@ -35,13 +36,16 @@ public static class host
 	}
 
 	// One device action: tap NAME [x], touch X Y, swipe X1 Y1 X2 Y2 S, click X Y, key K, hold K,
-	// release K, axis NAME V, mouse X Y, type TEXT, wait S, look, pause; in a match, other players:
-	// join NAME [GROUP] [METERS], leave PLAYER, and disconnect (this game's connection is lost).
+	// release K (K a key, or "mouse N" a mouse button), axis NAME V, mouse X Y, tilt X Y Z, type TEXT,
+	// wait S, look, pause; another player's game: game NAME MODE [FIELD] [EXP] [PLAYERS] [LIMIT]; in a
+	// match, other players: join NAME [GROUP] [METERS], leave PLAYER, fire PLAYER, and disconnect
+	// (this game's connection is lost).
 	public static void act(string line)
 	{
 		string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		if (w.Length == 0) return;
 		Func<int, float> f = i => float.Parse(w[i], CultureInfo.InvariantCulture);
+		Func<int, int, int> n = (i, otherwise) => w.Length > i ? (int)f(i) : otherwise;
 		switch (w[0])
 		{
 			case "tap": tap(w[1], w.Length > 2 ? f(2) : 0.5f); break;
@@ -50,28 +54,52 @@ public static class host
 			case "click": click(new Vector3(f(1), f(2), 0), 0); break;
 			case "rclick": click(new Vector3(f(1), f(2), 0), 1); break;
 			case "key": Input.keys_down.Add(key(w)); Engine.frame(); Input.keys_up.Add(key(w)); Engine.frame(); break;
-			case "hold": Input.keys.Add(key(w)); Input.keys_down.Add(key(w)); Engine.frame(); break;
-			case "release": Input.keys.Remove(key(w)); Input.keys_up.Add(key(w)); Engine.frame(); break;
+			case "hold": hold(key(w), true); break;
+			case "release": hold(key(w), false); break;
 			case "axis": Input.axes[string.Join(" ", w.Skip(1).Take(w.Length - 2))] = f(w.Length - 1); Engine.frame(); break;
 			case "mouse": Input.mousePosition = new Vector3(f(1), f(2), 0); Engine.frame(); break;
+			case "tilt": Input.acceleration = new Vector3(f(1), f(2), f(3)); Engine.frame(); break;
 			case "type": type(line.Trim().Substring(5)); break;
 			case "wait": run(f(1)); break;
 			case "look": Console.Write(look()); break;
 			case "pause": Engine.broadcast("OnApplicationPause", true); Engine.frame(); break;
-			case "join": join(w[1], w.Length > 2 ? w[2] : "aaa", w.Length > 3 ? f(3) : 15); break;
-			case "leave": uLink.Network.leave(new uLink.NetworkPlayer((int)f(1))); Engine.frame(); break;
-			case "disconnect": uLink.Network.lose_connection(); Engine.frame(); break;
+			case "game": game(w[1], w[2], n(3, 0), n(4, 0), n(5, 1), n(6, 8)); break;
+			case "join": case "leave": case "fire": case "disconnect":
+				if (find("cam_con.tank_con") == null) { Engine.print(w[0] + " needs a match"); break; }
+				if (w[0] == "join") join(w[1], w.Length > 2 ? w[2] : "aaa", w.Length > 3 ? f(3) : 15);
+				else if (w[0] == "leave") uLink.Network.leave(new uLink.NetworkPlayer((int)f(1)));
+				else if (w[0] == "fire") fire((int)f(1));
+				else uLink.Network.lose_connection();
+				Engine.frame();
+				break;
 			default: Engine.print("unknown action: " + line); break;
 		}
 	}
 	static string key(string[] w) { return string.Join(" ", w.Skip(1)); }
+	static void hold(string k, bool down)
+	{
+		if (k.StartsWith("mouse ")) { int b = int.Parse(k.Substring(6)); Input.held[b] = down; (down ? Input.down : Input.up)[b] = true; }
+		else if (down) { Input.keys.Add(k); Input.keys_down.Add(k); }
+		else { Input.keys.Remove(k); Input.keys_up.Add(k); }
+		Engine.frame();
+	}
+
+	// Another player hosts a game of a mode (deathmatch, teamfight, legionswar): registered, as
+	// network_manager registers ours, at every master server that the garage's game_start named.
+	public static void game(string name, string mode, int field, int exp, int players, int limit)
+	{
+		if (player_data.wot_masterserver == null) { Engine.print("game needs the garage's master servers"); return; }
+		uLink.HostData h = new uLink.HostData { gameType = mode == "deathmatch" ? "wot_deathmatch" : "wot_teamfight", gameName = name,
+			comment = field + "/" + exp, connectedPlayers = players, playerLimit = limit };
+		foreach (string m in player_data.wot_masterserver) uLink.MasterServer.at(m + ":23466").Add(h);
+	}
 
 	// Another player (2, 3, ...) joins with a tank some meters ahead of our gun: this game's copy of it,
 	// and the one that player's own game holds, which plays them.
 	public static tank_con[] join(string name, string group = "aaa", float meters = 15)
 	{
 		GameObject prefab = find("network_manager").GetComponent<network_manager>().tank_all[1];
-		uLink.NetworkPlayer p = new uLink.NetworkPlayer(uLink.Network.connections + 2);
+		uLink.NetworkPlayer p = uLink.Network.next_player();
 		uLink.Network.join(p);
 		GameObject copy = uLink.Network.instantiate_for(p, prefab, new Vector3(0, 5, 0), prefab.transform.rotation);
 		GameObject theirs = uLink.Network.copy_for(p, copy.GetComponent<uLink.NetworkView>());
@@ -83,6 +111,17 @@ public static class host
 		run(1.5f);
 		Engine.print(name + " is player " + p.id);
 		return new[] { copy.GetComponent<tank_con>(), theirs.GetComponent<tank_con>() };
+	}
+
+	// Player N's game fires at our tank: their own tank turns its turret and gun to ours and fires.
+	public static void fire(int n)
+	{
+		tank_con t = Engine.scripts().OfType<tank_con>().FirstOrDefault(x => x.GetComponent<uLink.NetworkView>().owner.id == n && x.GetComponent<uLink.NetworkView>().isMine);
+		if (t == null) { Engine.print("no player " + n); return; }
+		Vector3 to = find("cam_con.tank_con").transform.position - t.paoguan.transform.position;
+		t.paotai.transform.rotation = Quaternion.LookRotation(new Vector3(to.x, 0, to.z)) * Quaternion.Euler(-90, 0, 0);
+		t.paoguan.transform.rotation = Quaternion.LookRotation(to) * Quaternion.Euler(-90, 0, 0);
+		Engine.send(t, "tank_fire");
 	}
 
 	// Typing goes to the on-screen keyboard when one is open on a phone, else to the focused text field.
@@ -180,6 +219,13 @@ public static class host
 			if (t && t.text != "" && (!o.renderer || o.renderer.enabled)) s += "  " + o.name + ": " + t.text.Replace("\n", " | ") + "\n";
 		}
 		s += "  buttons: " + string.Join(", ", live.Where(o => screen_point(o, 0.5f) != null).Select(o => o.name)) + "\n";
+		mark_sys m = live.Select(o => o.GetComponent<mark_sys>()).FirstOrDefault(x => x);
+		if (m) s += "  marked: " + string.Join(", ", marked(m.enemy, m.view_position, m.enemy_name_all, m.view_distance).Concat(marked(m.player, m.player_view_position, m.player_name_all, float.MaxValue))) + "\n";
 		return s;
+	}
+	// The tanks whose markers mark_sys puts on the screen.
+	static IEnumerable<string> marked(GameObject[] tanks, Vector3[] at, string[] names, float far)
+	{
+		return Enumerable.Range(0, Math.Min(tanks.Length, at.Length)).Where(i => tanks[i] && at[i].z > 1 && at[i].z < far && at[i].x >= 0 && at[i].x <= 1 && at[i].y >= 0 && at[i].y <= 1).Select(i => names[i]);
 	}
 }

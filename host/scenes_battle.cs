@@ -51,7 +51,6 @@ public static partial class scenes
 		u.talk_bar = button("talk_bar", u.talk_bar_all);
 		buttons(u, u.talk_bar_all, "button_talk");
 		u.text_selftalk = text("text_selftalk", u.talk_bar_all);
-		u.text_selftalk.transform.localScale = new Vector3(1, 1, 1);
 		u.text_talk = text("text_talk", u.talk_bar_all);
 		u.talk_bar_all.SetActive(false);
 		u.score_bar = obj("score_bar", ui_cam);

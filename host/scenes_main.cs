@@ -8,7 +8,10 @@ public static partial class scenes
 
 	static void main()
 	{
-		camera("Main Camera", new Vector3(0, 3, 290), "MainCamera").transform.LookAt(new Vector3(0, 0, 300));
+		GameObject view = camera("Main Camera", new Vector3(-0.33f, 3, 290), "MainCamera");
+		view.transform.LookAt(new Vector3(0, 0, 300));
+		add<camera_shake>(view);
+		obj("terrain", null, typeof(Terrain), typeof(terrain_test));
 		Camera ui = camera("camera_ui", Vector3.zero).camera;
 		obj("sun", null, typeof(Light)).tag = "sun";
 		add<audio_manager>(obj("audio_manager", null, typeof(AudioSource)));
@@ -39,9 +42,9 @@ public static partial class scenes
 		bar = m.tank_info_bar = obj("tank_info_bar");
 		texts(z, bar, "tank_name_textmesh", "buy_price_textmesh", "repair_price_textmesh", "repair_time_last_textmesh", "repair_finish_textmesh");
 		bar = m.main_button_bar = obj("main_button_bar");
-		buttons(m, bar, "button_setup", "button_chat");
+		buttons(m, bar, "button_setup", "button_chat", "button_upgrade", "button_ammo");
 		bar = m.tank_button_collect = obj("tank_button_collect");
-		buttons(m, bar, "button_next", "button_previous", "button_buy", "button_upgrade", "button_ammo", "button_repair", "button_finish_repair", "button_battle");
+		buttons(m, bar, "button_next", "button_previous", "button_buy", "button_repair", "button_finish_repair", "button_battle");
 		m.exp_limit_bar = obj("exp_limit_bar", bar);
 		texts(z, m.exp_limit_bar, "exp_limit_textmesh");
 		plain(z, bar, "buy_button_coin", "buy_button_gem");
@@ -136,6 +139,7 @@ public static partial class scenes
 		l.tank_paotai.transform.localRotation = Quaternion.Euler(-90, 0, 0);
 		l.tank_paoguan = obj("paoguan", l.tank_paotai, typeof(Renderer));
 		l.tank_paoguan.transform.localPosition = new Vector3(0, -1, 0.3f);
+		l.tank_paoguan.transform.localRotation = Quaternion.identity;
 		l.tank_lvdai = obj("lvdai", root, typeof(Renderer));
 		l.tank_wheel = obj("wheel", root, typeof(Renderer));
 		l.lod_tank_body = obj("lod_body", root, typeof(Renderer));

@@ -55,6 +55,7 @@ public partial class name_bar : MonoBehaviour
 					// "|" acts as a cursor placeholder, and type_finish treats it as an empty
 					// name.
 					player_name = "|";
+					button_ok.SetActive(false);
 					keyboard = TouchScreenKeyboard.Open(player_name, TouchScreenKeyboardType.Default);
 				}
 				else if(hit.collider.gameObject == button_ok)

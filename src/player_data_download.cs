@@ -404,6 +404,7 @@ public class player_data_download: MonoBehaviour{
 				string[] data_back = data_WWW.text.Split(new Char[]{'/','/'});
 				player_data.all_player_data[2] = data_back[0];
 				player_data.player_tank_upgrade_string[int.Parse(data_back[3])] = data_back[1];
+				player_data.player_upgrade_time_last[int.Parse(data_back[3])] = int.Parse(data_back[2]);
 				player_data.all_player_data[5] = player_data.player_cur_tank.ToString();
 				player_data.player_data_read();
 				main_ui.refresh_data();

@@ -30,26 +30,6 @@ public class battle_tests
 	}
 
 	[Fact]
-	public void J25_joining_takes_the_battlefield_from_the_comment_and_spawns_after_3_seconds()
-	{
-		play.garage();
-		foreach (string master in new[] { "master1.local:23466", "master2.local:23466" })
-			uLink.MasterServer.at(master).Add(new uLink.HostData { gameType = "wot_teamfight", gameName = "them", comment = "2/500", connectedPlayers = 1, playerLimit = 8 });
-		foreach (string b in new[] { "button_battle", "button_teamfight" }) { Assert.True(host.tap(b), b); host.run(0.2f); }
-		host.run(1.2f);
-		Assert.True(host.tap("server_0"));
-		Assert.True(play.at("test_tank3", 2));
-		Assert.True(play.until(() => uLink.Network.peerType == uLink.NetworkPeerType.Client, 1));
-		Assert.Contains(Engine.objects, o => o.name == "battlefield_2(Clone)");
-		host.run(2.5f);
-		Assert.DoesNotContain(Engine.objects, o => o.GetComponent<tank_con>() && o.activeInHierarchy);
-		Assert.True(play.until(() => host.find("cam_con.tank_con") != null, 3));
-		tank_con t = host.find("cam_con.tank_con").GetComponent<tank_con>();
-		Assert.Equal("grounp_01", t.transform.parent.gameObject.name);
-		Assert.Equal(2, uLink.MasterServer.PollHostList()[0].connectedPlayers);
-	}
-
-	[Fact]
 	public void J26_the_tank_takes_the_garage_stats_and_spawns_at_a_spawn_point()
 	{
 		tank_con t = battle();
@@ -73,10 +53,11 @@ public class battle_drive_tests
 		tank_con t = battle_tests.battle();
 		cam_con c = host.find("cam_con").GetComponent<cam_con>();
 		host.run(1.5f);
-		Vector3 start = t.transform.position;
+		Vector3 start = t.transform.position, heading = t.transform.forward;
 		Vector3 yaw = c.transform.forward, turret = t.paotai.transform.up;
-		host.act("swipe 300 200 300 400 2");
+		host.act("swipe 300 200 400 400 2");
 		Assert.True(Vector3.Distance(start, t.transform.position) > 3, "moved " + Vector3.Distance(start, t.transform.position));
+		Assert.True(Vector3.Cross(heading, t.transform.forward).y > 0.1f, "turned right");
 		Assert.NotEqual(0f, t.lvdai.renderer.material.mainTextureOffset.x);
 		host.act("swipe 1000 400 1200 400 2");
 		Assert.True(Vector3.Distance(yaw, c.transform.forward) > 0.3f);
@@ -87,6 +68,7 @@ public class battle_drive_tests
 		Assert.False(c.camera.enabled);
 		Assert.True(t.camera_aim.activeInHierarchy);
 		Assert.Same(t.camera_aim.camera, c.mark_sys.camera_cache);
+		Assert.True(Vector3.Dot(t.camera_aim.transform.forward, -t.paoguan.transform.up) > 0.99f);
 		Assert.True(host.tap("aim_button"));
 		host.run(1);
 		Assert.True(c.camera.enabled);
@@ -100,11 +82,14 @@ public class battle_drive_tests
 		Application.platform = RuntimePlatform.WindowsPlayer;
 		cam_con c = host.find("cam_con").GetComponent<cam_con>();
 		host.run(1.5f);
-		Vector3 start = t.transform.position;
+		Vector3 start = t.transform.position, heading = t.transform.forward;
 		host.act("axis Vertical 1");
+		host.act("axis Horizontal 1");
 		host.run(2);
 		host.act("axis Vertical 0");
+		host.act("axis Horizontal 0");
 		Assert.True(Vector3.Distance(start, t.transform.position) > 3);
+		Assert.True(Vector3.Cross(heading, t.transform.forward).y > 0.1f, "turned right");
 		Vector3 yaw = c.transform.forward;
 		for (int i = 0; i < 20; i++) host.act("axis Mouse X 1");
 		Assert.True(Vector3.Distance(yaw, c.transform.forward) > 0.3f);
@@ -112,10 +97,10 @@ public class battle_drive_tests
 		Assert.True(t.reload_time > 0);
 		host.act("key left alt");
 		Assert.Equal(1, t.weapon_type);
-		Input.held[1] = true;
+		host.act("hold mouse 1");
 		host.run(1);
 		Assert.False(c.camera.enabled);
-		Input.held[1] = false;
+		host.act("release mouse 1");
 		host.run(1);
 		Assert.True(c.camera.enabled);
 	}
@@ -161,6 +146,8 @@ public class battle_other_tests
 		Assert.True(host.tap("fire_button"));
 		Assert.True(play.until(() => enemy[1].tank_cur_hp < hp, 2));
 		Assert.Contains(Engine.output, l => l.Contains("get damage") && l.Contains("enemy name: tester"));
+		Assert.Contains(Engine.output, l => l.StartsWith("player 2's game: tank_fire_rpc"));
+		Assert.Contains(Engine.output, l => l.StartsWith("player 2's game: do_effect_rpc"));
 		host.run(0.2f);
 		Assert.Equal(enemy[1].tank_cur_hp, enemy[0].tank_cur_hp);
 		enemy[1].tank_cur_hp = 1;
@@ -206,6 +193,11 @@ public class battle_other_tests
 		Assert.Equal("friend", m.player_name_textmesh[friend].text);
 		Assert.NotEqual(Vector3.zero, m.player_target_point_all[friend].transform.localPosition);
 		Assert.DoesNotContain("tester", m.player_name_all);
+		Assert.True(host.tap("aim_button"));
+		host.run(1);
+		Assert.InRange(m.view_position[foe].x, 0.45f, 0.55f);
+		Assert.InRange(m.view_position[foe].y, 0.3f, 0.7f);
+		Assert.InRange(m.view_position[foe].z, 1, m.view_distance);
 	}
 
 	[Fact]

@@ -104,10 +104,14 @@ public class garage_tests
 		tap("button_finish_upgrade");
 		Assert.Equal(4, player_data.player_gem);
 		Assert.Equal(2, player_data.player_armor_upgrade[0]);
+		Assert.Equal("0 Hour 0 Min", play.text("upgrade_finish_time_textmesh"));
 		Assert.True(play.shown("upgrade_button_collect"));
 		Assert.Equal("80", play.text("upgrade_armor_textmesh"));
+		tap("button_upgrade");
+		Assert.False(play.shown("upgrade_bar"));
+		Assert.True(play.shown("tank_button_collect"));
 		player_data.player_coin = 10;
-		tap("button_speed");
+		tap("button_upgrade", "button_speed");
 		no_request("iap_coin_bar");
 	}
 
@@ -218,19 +222,18 @@ public class garage_tests
 		Assert.Equal(20, player_data.player_gem);
 	}
 
-	static void register(string type, string name, int count)
+	// Other players host games of a mode, as the host's device action does.
+	static void register(string mode, string name, int count)
 	{
-		foreach (string master in new[] { "master1.local:23466", "master2.local:23466" })
-			for (int i = 0; i < count; i++)
-				uLink.MasterServer.at(master).Add(new uLink.HostData { gameType = type, gameName = name + i, comment = "1/500", connectedPlayers = 2, playerLimit = 8 });
+		for (int i = 0; i < count; i++) host.act("game " + name + i + " " + mode + " " + (i % 3) + " 500 2 8");
 	}
 
 	[Fact]
 	public void J21_a_game_mode_picks_a_master_server_and_asks_for_its_games()
 	{
 		play.garage();
-		register("wot_teamfight", "team", 1);
-		register("wot_deathmatch", "dm", 2);
+		register("teamfight", "team", 1);
+		register("deathmatch", "dm", 2);
 		tap("button_battle");
 		Assert.True(play.shown("gametype_bar"));
 		tap("button_teamfight");
@@ -248,10 +251,10 @@ public class garage_tests
 	}
 
 	[Fact]
-	public void J22_the_server_list_pages_refreshes_and_joins_or_hosts()
+	public void J22_J25_the_server_list_pages_refreshes_joins_another_players_game_or_hosts()
 	{
 		play.garage();
-		register("wot_teamfight", "game", 7);
+		register("legionswar", "game", 7);
 		tap("button_battle", "button_legionswar");
 		host.run(1.2f);
 		Assert.True(play.shown("server_4"));
@@ -275,6 +278,14 @@ public class garage_tests
 		Assert.Equal(1, player_data.server_id);
 		Assert.False(player_data.host_game);
 		Assert.True(play.at("loading", 0.1f));
+		Assert.True(play.at("test_tank3", 2));
+		Assert.True(play.until(() => uLink.Network.peerType == uLink.NetworkPeerType.Client, 1));
+		Assert.Contains(Engine.objects, o => o.name == "battlefield_1(Clone)");
+		host.run(2.5f);
+		Assert.DoesNotContain(Engine.objects, o => o.GetComponent<tank_con>() && o.activeInHierarchy);
+		Assert.True(play.until(() => host.find("cam_con.tank_con") != null, 3));
+		Assert.Equal("grounp_01", host.find("cam_con.tank_con").transform.parent.gameObject.name);
+		Assert.Equal(3, uLink.MasterServer.PollHostList()[1].connectedPlayers);
 
 		play.garage();
 		tap("button_battle", "button_deathmatch");

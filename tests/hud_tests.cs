@@ -62,7 +62,7 @@ public class hud_tests
 		host.run(0.02f);
 		Assert.True(ui.select);
 		Assert.Equal("a long line that wraps", ui.string_selftalk);
-		Assert.Contains("\n", play.text("text_selftalk"));
+		Assert.Equal("a long lin\ne that wra\nps", play.text("text_selftalk"));
 		host.act("key return");
 		Assert.StartsWith("tester : \na", play.text("text_talk"));
 		host.act("key t");
@@ -110,28 +110,36 @@ public class hud_tests
 		Assert.False(play.shown("score_bar"));
 	}
 
+	// Player 2 fires at our tank until the condition holds.
+	static void shoot_until(System.Func<bool> done)
+	{
+		for (int i = 0; i < 12 && !done(); i++) { host.act("fire 2"); host.run(4.5f); }
+		Assert.True(done());
+	}
+
 	[Fact]
-	public void J36_fix_shows_at_half_hp_with_gems_and_restores_the_tank()
+	public void J34_J36_another_players_shots_bring_the_fix_button_and_their_kill_to_the_feed()
 	{
 		tank_con t = battle_tests.battle();
 		host.run(1.5f);
-		t.tank_cur_hp = t.tank_hp / 2;
-		host.run(0.6f);
+		tank_con copy = host.join("enemy")[0];
+		shoot_until(() => t.tank_cur_hp <= t.tank_hp / 2);
 		Assert.True(play.until(() => play.shown("button_fix"), 1));
 		tap("button_fix");
 		Assert.True(play.until(() => t.tank_cur_hp == t.tank_hp, 2));
 		Assert.Equal(20 - player_data.tank_fix_price_ingame, player_data.player_gem);
 		Assert.Equal("tester FIXED HIS TANK!", play.text("text_info01"));
-		t.tank_cur_hp = t.tank_hp / 2;
-		host.run(1);
+		shoot_until(() => t.tank_cur_hp <= t.tank_hp / 2);
+		Assert.False(play.shown("button_fix"));
+		player_data_ingame.player_gem = player_data.tank_fix_price_ingame - 1;
+		host.run(30);
 		Assert.False(play.shown("button_fix"));
 
-		tank_con poor = battle_tests.battle();
-		player_data_ingame.player_gem = player_data.tank_fix_price_ingame - 1;
-		host.run(1.5f);
-		poor.tank_cur_hp = poor.tank_hp / 2;
-		host.run(1);
-		Assert.False(play.shown("button_fix"));
+		shoot_until(() => t.dead);
+		Assert.Equal("enemy  KILLED  tester  WITH  ", play.text("text_info01"));
+		Assert.True(ui.info_mark01[0].activeSelf);
+		Assert.Equal(1, copy.player_score);
+		Assert.True(play.until(() => !t.dead, t.tank_dead_time + 1));
 	}
 
 	[Fact]
@@ -230,5 +238,13 @@ public class hud_tests
 		host.run(0.1f);
 		Assert.False(copy);
 		Assert.DoesNotContain(Engine.objects, o => o.GetComponent<tank_con>() && o.GetComponent<tank_con>().player_name == "enemy" && !o.GetComponent<uLink.NetworkView>().holder.HasValue);
+
+		tank_con second = host.join("second")[0], third = host.join("third")[0];
+		Assert.Equal(new[] { 3, 4 }, new[] { second, third }.Select(x => x.GetComponent<uLink.NetworkView>().owner.id));
+		uLink.Network.leave(new uLink.NetworkPlayer(2));
+		uLink.Network.leave(new uLink.NetworkPlayer(3));
+		host.run(0.1f);
+		Assert.False(second);
+		Assert.True(third);
 	}
 }

@@ -21,12 +21,24 @@ public class menu_tests
 		Assert.Equal(0.3f, PlayerPrefs.GetFloat("sensitivity"));
 		Assert.Equal(0.33f, PlayerPrefs.GetFloat("graphic"));
 
-		play.open("logo");
-		PlayerPrefs.SetInt("player_id", 5);
-		PlayerPrefs.SetInt("player_mark", 7);
+		// A player made in one start is kept in the PlayerPrefs file for the next.
+		string kept = System.IO.Path.GetTempFileName();
+		System.IO.File.Delete(kept);
+		play.open("logo", play.server());
+		PlayerPrefs.load(kept);
+		Assert.True(play.until(() => play.shown("namebar"), 9));
+		host.act("tap kj");
+		host.type("Keeper");
+		host.act("tap button_ok");
+		Assert.True(play.at("main", 5));
+		play.open("logo", play.server());
+		PlayerPrefs.load(kept);
 		Assert.True(play.at("check", 9));
 		Assert.Equal("test", player_data.player_name);
-		Assert.False(PlayerPrefs.values.ContainsKey("invert_y"));
+		Assert.True(play.at("main", 5));
+		Assert.True(play.until(() => player_data.data_ready));
+		host.run(0.1f);
+		Assert.Equal("Keeper", play.text("player_name_textmesh"));
 	}
 
 	static void to_name_bar(RuntimePlatform platform)
@@ -69,6 +81,10 @@ public class menu_tests
 		host.act("click 5 5");
 		Assert.True(play.shown("button_ok"));
 		Assert.Equal("averyveryl" + "on", player_data.player_name);
+		Assert.True(host.tap("kj"));
+		host.type("a/b");
+		host.act("click 5 5");
+		Assert.False(play.shown("button_ok"));
 	}
 
 	[Fact]
@@ -116,17 +132,17 @@ public class menu_tests
 	}
 
 	[Fact]
-	public void J43_effects_spawn_animate_fade_and_puff()
+	public void J43_effects_spawn_animate_fade_and_puff_and_the_garage_tilts()
 	{
-		play.open("none");
-		Engine.building = true;
-		GameObject cam = scenes.obj("camera", null, typeof(Camera), typeof(camera_shake));
-		cam.tag = "MainCamera";
-		explosion_manager e = scenes.explosions();
-		GameObject ground = scenes.obj("ground", null, typeof(Terrain), typeof(terrain_test));
-		Engine.building = false;
-		Engine.wake(cam); Engine.wake(e.gameObject); Engine.wake(ground);
-		host.run(0.1f);
+		play.open("main");
+		host.act("tilt 1 0 0");
+		host.run(3);
+		Assert.Equal(1.67f, Camera.main.transform.position.x, 1);
+		Assert.Equal(940, Terrain.activeTerrain.detailObjectDistance);
+		Input.acceleration = Vector3.zero;
+
+		battle_tests.battle();
+		explosion_manager e = host.find("explosion_manager").GetComponent<explosion_manager>();
 		Assert.False(e.explosion_hit.activeSelf);
 
 		e.do_hit(new Vector3(1, 5, 1));
@@ -148,12 +164,6 @@ public class menu_tests
 		host.run(6);
 		Assert.True(n.smoke_01.renderer.material.color.a < 0.95f);
 		Assert.Equal(0, Engine.objects.Count(o => o.name == "smoke_trail_big(Clone)"));
-
-		Input.acceleration = new Vector3(1, 0, 0);
-		host.run(3);
-		Assert.Equal(1.67f, cam.transform.position.x, 1);
-		Assert.Equal(940, Terrain.activeTerrain.detailObjectDistance);
 		Assert.Empty(Engine.errors);
-		Input.acceleration = Vector3.zero;
 	}
 }

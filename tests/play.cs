@@ -38,6 +38,7 @@ public static class play
 	public static void open(string scene, string url = null, RuntimePlatform platform = RuntimePlatform.Android)
 	{
 		PlayerPrefs.values.Clear();
+		PlayerPrefs.file = null;
 		Application.opened.Clear();
 		Application.platform = platform;
 		Engine.errors.Clear();

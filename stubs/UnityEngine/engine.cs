@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
@@ -42,6 +43,10 @@ namespace UnityEngine
 			foreach (Transform t in root.transform.children.ToList()) foreach (GameObject o in tree(t.gameObject)) yield return o;
 		}
 		static bool alive(GameObject o) { return !o.destroyed && o.activeInHierarchy; }
+		// The game whose script runs now (see GameObject.away), and what that game sees.
+		internal static int? world;
+		internal static bool seen(GameObject o, int? game) { return o.away == game || (o.away == null && !o.networked); }
+		internal static bool seen(GameObject o) { return seen(o, world); }
 		public static List<MonoBehaviour> scripts() { return objects.Where(alive).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList(); }
 
 		// Sends a message to one script; a method that yields runs as a coroutine.
@@ -51,12 +56,15 @@ namespace UnityEngine
 			MethodInfo m;
 			if (!methods.TryGetValue(key, out m)) methods[key] = m = mb.GetType().GetMethod(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
 			if (m == null || mb.destroyed) return null;
+			int? was = world;
+			world = mb.gameObject.away;
 			try
 			{
 				object r = m.Invoke(mb, m.GetParameters().Length == 0 ? null : args);
 				return r is IEnumerator ? start_routine(mb, (IEnumerator)r) : r;
 			}
 			catch (Exception e) { error(e); return null; }
+			finally { world = was; }
 		}
 		// Sends a message to every enabled script of the live scene.
 		public static void broadcast(string name, params object[] args)
@@ -133,6 +141,8 @@ namespace UnityEngine
 			GameObject go = new GameObject(src.name + suffix);
 			go.tag = src.tag;
 			go.active = src.active;
+			go.away = src.away;
+			go.networked = src.networked;
 			map[src] = go;
 			Transform t = go.transform;
 			t.localPosition = src.transform.localPosition;
@@ -178,8 +188,11 @@ namespace UnityEngine
 		}
 		static void advance(Coroutine r)
 		{
+			int? was = world;
+			world = r.owner.gameObject.away;
 			try { if (!r.e.MoveNext()) { r.done = true; return; } }
 			catch (Exception e) { error(e); r.done = true; return; }
+			finally { world = was; }
 			r.wait = r.e.Current;
 			r.frame = frame_count;
 			if (r.wait is WaitForSeconds) r.wake = Time.time + ((WaitForSeconds)r.wait).seconds;
@@ -276,15 +289,30 @@ namespace UnityEngine
 		public static void OpenURL(string url) { opened.Add(url); Engine.print("open url: " + url); }
 	}
 
+	// Kept in memory, and in a file between starts when the host names one (load).
 	public static class PlayerPrefs
 	{
 		public static Dictionary<string, object> values = new Dictionary<string, object>();
+		public static string file;
 		public static int GetInt(string key) { object v; return values.TryGetValue(key, out v) && v is int ? (int)v : 0; }
 		public static float GetFloat(string key) { object v; return values.TryGetValue(key, out v) && v is float ? (float)v : 0; }
 		public static string GetString(string key) { object v; return values.TryGetValue(key, out v) && v is string ? (string)v : ""; }
-		public static void SetInt(string key, int value) { values[key] = value; }
-		public static void SetFloat(string key, float value) { values[key] = value; }
-		public static void SetString(string key, string value) { values[key] = value; }
+		public static void SetInt(string key, int value) { set(key, value); }
+		public static void SetFloat(string key, float value) { set(key, value); }
+		public static void SetString(string key, string value) { set(key, value); }
+		static void set(string key, object value)
+		{
+			values[key] = value;
+			if (file != null) File.WriteAllLines(file, values.Select(v => (v.Value is int ? "i" : v.Value is float ? "f" : "s") + "\t" + v.Key + "\t" + v.Value));
+		}
+		public static void load(string path)
+		{
+			file = path;
+			values.Clear();
+			if (!File.Exists(path)) return;
+			foreach (string[] v in File.ReadAllLines(path).Select(l => l.Split('\t')))
+				values[v[1]] = v[0] == "i" ? int.Parse(v[2]) : v[0] == "f" ? float.Parse(v[2]) : (object)v[2];
+		}
 	}
 
 	public static class Random

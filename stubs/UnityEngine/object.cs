@@ -39,8 +39,10 @@ namespace UnityEngine
 	public class GameObject : Object
 	{
 		public string tag = "Untagged";
-		// away: a copy that another player's game holds (uLink); it runs, but Find and physics here don't see it.
-		internal bool active = true, asset, away;
+		// away: the player whose game holds this copy (uLink), null for this game; networked: made
+		// through uLink, so only its own game sees it, where the scene's objects are in every game.
+		internal bool active = true, asset, networked;
+		internal int? away;
 		internal List<Component> components = new List<Component>();
 
 		public GameObject() : this("New Game Object") {}
@@ -88,7 +90,7 @@ namespace UnityEngine
 		public Light light { get { return GetComponent<Light>(); } }
 		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
 
-		static IEnumerable<GameObject> live { get { return Engine.objects.Where(o => !o.destroyed && !o.away && o.activeInHierarchy); } }
+		static IEnumerable<GameObject> live { get { return Engine.objects.Where(o => !o.destroyed && Engine.seen(o) && o.activeInHierarchy); } }
 		public static GameObject Find(string name) { return live.FirstOrDefault(o => o.name == name); }
 		public static GameObject FindWithTag(string tag) { return live.FirstOrDefault(o => o.tag == tag); }
 		public static GameObject[] FindGameObjectsWithTag(string tag) { return live.Where(o => o.tag == tag).ToArray(); }
@@ -156,8 +158,9 @@ namespace UnityEngine
 		internal override void copied() { children = new List<Transform>(); parent_ = null; }
 		internal void attach(Transform p) { parent_ = p; p.children.Add(this); }
 		public Transform root { get { return parent_ == null ? this : parent_.root; } }
-		public int childCount { get { return children.Count; } }
-		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
+		// The children that the game whose script runs sees.
+		public int childCount { get { return children.Count(c => Engine.seen(c.gameObject)); } }
+		public IEnumerator GetEnumerator() { return children.Where(c => Engine.seen(c.gameObject)).ToList().GetEnumerator(); }
 
 		public Vector3 position
 		{

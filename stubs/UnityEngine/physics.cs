@@ -67,9 +67,10 @@ namespace UnityEngine
 	{
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 
-		static List<Collider> colliders()
+		// The colliders that the game whose script runs sees (all of every game's for triggers).
+		static List<Collider> colliders(bool every = false)
 		{
-			return Engine.objects.Where(o => !o.destroyed && !o.away && o.activeInHierarchy).SelectMany(o => o.components.OfType<Collider>())
+			return Engine.objects.Where(o => !o.destroyed && (every || Engine.seen(o)) && o.activeInHierarchy).SelectMany(o => o.components.OfType<Collider>())
 				.Where(c => c.enabled && !(c is WheelCollider)).ToList();
 		}
 
@@ -140,7 +141,8 @@ namespace UnityEngine
 					Vector3 flat = new Vector3(v.x, 0, v.z);
 					float slow = Math.Min(flat.magnitude, w.brakeTorque / w.radius / r.mass * dt);
 					v -= flat.normalized * slow;
-					turn += w.steerAngle * Vector3.Dot(flat, r.transform.forward) * 0.1f;
+					// A wheel behind the centre turns the body the other way.
+					turn += w.steerAngle * Vector3.Dot(flat, r.transform.forward) * 0.1f * Math.Sign(Vector3.Dot(w.transform.position - r.transform.position, r.transform.forward));
 				}
 				v = v * Mathf.Clamp01(1 - r.drag * dt);
 				r.velocity = v;
@@ -159,10 +161,10 @@ namespace UnityEngine
 			triggers();
 		}
 
-		// A trigger whose box (swept from where it was) starts to overlap another collider tells both.
+		// A trigger whose box (swept from where it was) starts to overlap another collider of its game tells both.
 		static void triggers()
 		{
-			List<Collider> all = colliders();
+			List<Collider> all = colliders(true);
 			foreach (Collider t in all.Where(c => c.isTrigger).ToList())
 			{
 				Bounds b = t.bounds;
@@ -174,7 +176,7 @@ namespace UnityEngine
 					hi = new Vector3(Math.Max(hi.x, hi.x + m.x), Math.Max(hi.y, hi.y + m.y), Math.Max(hi.z, hi.z + m.z));
 				}
 				t.last = p;
-				HashSet<Collider> now = new HashSet<Collider>(all.Where(c => c != t && (t.attachedRigidbody || c.attachedRigidbody) && c.transform.root != t.transform.root
+				HashSet<Collider> now = new HashSet<Collider>(all.Where(c => c != t && Engine.seen(c.gameObject, t.gameObject.away) && (t.attachedRigidbody || c.attachedRigidbody) && c.transform.root != t.transform.root
 					&& c.bounds.min.x <= hi.x && c.bounds.max.x >= lo.x && c.bounds.min.y <= hi.y && c.bounds.max.y >= lo.y && c.bounds.min.z <= hi.z && c.bounds.max.z >= lo.z));
 				foreach (Collider c in now.Where(c => !t.touching.Contains(c)).ToList())
 				{

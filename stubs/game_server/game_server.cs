@@ -1,8 +1,8 @@
 // Stand-in for the game's HTTP server, as the scripts use it: a small console program bound to
-// 127.0.0.1 on the port its command line gives. Players are kept in memory; its settings, prices
-// and tank rows are in game_server.txt beside it. Every answer is computed from the request and
-// the player's record.
-//   game_server --port N [--busy N] [--minute SECONDS] [--data FILE]
+// 127.0.0.1 on the port its command line gives. Players are kept in memory, and in a file between
+// starts when --players names one; its settings, prices and tank rows are in game_server.txt beside
+// it. Every answer is computed from the request and the player's record.
+//   game_server --port N [--busy N] [--minute SECONDS] [--data FILE] [--players FILE]
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -10,6 +10,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
+using System.Text.Json;
 
 public class game_server
 {
@@ -35,7 +36,8 @@ public class game_server
 	Dictionary<int, player> pending = new Dictionary<int, player>();
 	int next_id = 1001, busy;
 	double minute = 60;
-	string self;
+	string self, kept;
+	static JsonSerializerOptions fields = new JsonSerializerOptions { IncludeFields = true };
 	Random random = new Random();
 
 	public static void Main(string[] args)
@@ -49,8 +51,9 @@ public class game_server
 			else if (args[i] == "--busy") s.busy = int.Parse(args[i + 1]);
 			else if (args[i] == "--minute") s.minute = double.Parse(args[i + 1], CultureInfo.InvariantCulture);
 			else if (args[i] == "--data") data = args[i + 1];
+			else if (args[i] == "--players") s.kept = args[i + 1];
 		}
-		if (port == 0) { Console.Error.WriteLine("usage: game_server --port N [--busy N] [--minute SECONDS] [--data FILE]"); Environment.Exit(2); }
+		if (port == 0) { Console.Error.WriteLine("usage: game_server --port N [--busy N] [--minute SECONDS] [--data FILE] [--players FILE]"); Environment.Exit(2); }
 		s.load(data);
 		s.serve(port);
 	}
@@ -63,6 +66,9 @@ public class game_server
 			string key = line.Substring(0, line.IndexOf('=')), value = line.Substring(line.IndexOf('=') + 1);
 			if (key == "tank") rows.Add(value.Split(',')); else conf[key] = value;
 		}
+		if (kept == null || !File.Exists(kept)) return;
+		players = JsonSerializer.Deserialize<Dictionary<int, player>>(File.ReadAllText(kept), fields);
+		next_id = players.Keys.DefaultIfEmpty(next_id - 1).Max() + 1;
 	}
 	int num(string key) { return int.Parse(conf[key]); }
 	double real(string key) { return double.Parse(conf[key], CultureInfo.InvariantCulture); }
@@ -82,7 +88,11 @@ public class game_server
 			Dictionary<string, string> form = body.Split('&').Where(p => p.Contains("="))
 				.ToDictionary(p => WebUtility.UrlDecode(p.Substring(0, p.IndexOf('='))), p => WebUtility.UrlDecode(p.Substring(p.IndexOf('=') + 1)));
 			string name = c.Request.Url.AbsolutePath.Trim('/'), answer;
-			lock (this) answer = answer_to(name, form, c.Request.HttpMethod);
+			lock (this)
+			{
+				answer = answer_to(name, form, c.Request.HttpMethod);
+				if (kept != null) File.WriteAllText(kept, JsonSerializer.Serialize(players, fields));
+			}
 			if (answer == null) { c.Response.StatusCode = 404; answer = "no such request"; }
 			byte[] bytes = Encoding.UTF8.GetBytes(answer);
 			c.Response.OutputStream.Write(bytes, 0, bytes.Length);

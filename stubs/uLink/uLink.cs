@@ -88,6 +88,7 @@ namespace uLink
 		internal static void call(NetworkView v, string name, object[] args)
 		{
 			if (!v || !v.gameObject.activeInHierarchy) return;
+			if (v.holder != null) Engine.print("player " + v.holder.Value.id + "'s game: " + name + " on " + v.gameObject.name);
 			foreach (MonoBehaviour mb in v.gameObject.scripts()) Engine.send(mb, name, args);
 		}
 
@@ -95,7 +96,8 @@ namespace uLink
 		{
 			peerType = NetworkPeerType.Server;
 			maxConnections = max;
-			connections = 0;
+			connections = joined = 0;
+			players.Clear();
 			Engine.broadcast("uLink_OnServerInitialized");
 		}
 		public static void Connect(HostData host)
@@ -134,14 +136,30 @@ namespace uLink
 			go.transform.position = position;
 			go.transform.rotation = rotation;
 			foreach (NetworkView v in go.GetComponentsInChildren(typeof(NetworkView)).Cast<NetworkView>()) { v.id = id; v.owner = owner; v.holder = holder; }
-			foreach (GameObject o in Engine.tree(go)) o.away = holder != null;
+			foreach (GameObject o in Engine.tree(go)) { o.away = holder.HasValue ? holder.Value.id : (int?)null; o.networked = true; }
 			Engine.wake(go);
 			return go;
 		}
 
-		// Another player joining, leaving, or this game losing its connection.
-		public static void join(NetworkPlayer p) { connections++; Engine.broadcast("uLink_OnPlayerConnected", p); }
-		public static void leave(NetworkPlayer p) { connections--; Engine.broadcast("uLink_OnPlayerDisconnected", p); }
+		// Another player joining (a number not used before in this match; their game gets its copy of
+		// each of our objects), leaving (their game's objects go), or this game losing its connection.
+		static List<NetworkPlayer> players = new List<NetworkPlayer>();
+		static int joined;
+		public static NetworkPlayer next_player() { return new NetworkPlayer(++joined + 1); }
+		public static void join(NetworkPlayer p)
+		{
+			players.Add(p);
+			connections++;
+			foreach (NetworkView v in views.Where(v => v.owner == player && v.holder == null && v.gameObject.networked)) copy_for(p, v);
+			Engine.broadcast("uLink_OnPlayerConnected", p);
+		}
+		public static void leave(NetworkPlayer p)
+		{
+			if (!players.Remove(p)) return;
+			connections--;
+			foreach (NetworkView v in views.Where(v => v.holder == p)) Object.Destroy(v.gameObject);
+			Engine.broadcast("uLink_OnPlayerDisconnected", p);
+		}
 		public static void lose_connection()
 		{
 			peerType = NetworkPeerType.Disconnected;
