@@ -59,7 +59,7 @@ public static class host
 			case "axis": Input.axes[string.Join(" ", w.Skip(1).Take(w.Length - 2))] = f(w.Length - 1); Engine.frame(); break;
 			case "mouse": Input.mousePosition = new Vector3(f(1), f(2), 0); Engine.frame(); break;
 			case "tilt": Input.acceleration = new Vector3(f(1), f(2), f(3)); Engine.frame(); break;
-			case "type": type(line.Trim().Substring(5)); break;
+			case "type": type(w.Length > 1 ? line.Trim().Substring(5) : ""); break;
 			case "wait": run(f(1)); break;
 			case "look": Console.Write(look()); break;
 			case "pause": Engine.broadcast("OnApplicationPause", true); Engine.frame(); break;

@@ -34,6 +34,8 @@ public class hud_tests
 	public void J33_the_talk_bar_sends_typed_text_to_all_and_marks_new_messages()
 	{
 		battle_tests.battle();
+		host.run(1.5f);
+		host.join("enemy");
 		tap("button_slide");
 		Assert.True(play.shown("talk_bar_all"));
 		tap("talk_bar");
@@ -42,6 +44,7 @@ public class hud_tests
 		Assert.False(ui.select);
 		tap("button_talk");
 		Assert.Equal("tester : \nhello all\n", play.text("text_talk"));
+		Assert.Contains("player 2's game: talk_add on ui_Camera", Engine.output);
 		tap("button_slide");
 		Assert.False(play.shown("talk_bar_all"));
 		uLink.NetworkView v = ui.GetComponent<uLink.NetworkView>();
@@ -90,7 +93,7 @@ public class hud_tests
 		tank_con t = battle_tests.battle();
 		host.run(1.5f);
 		host.join("enemy");
-		GameObject theirs = uLink.Network.copy_for(new uLink.NetworkPlayer(2), ui.GetComponent<uLink.NetworkView>());
+		Engine.output.Clear();
 		host.run(1);
 		tap("button_score");
 		Assert.True(play.shown("score_bar"));
@@ -100,7 +103,7 @@ public class hud_tests
 		Assert.True(ui.team_mark[0].activeSelf);
 		Assert.True(ui.enemy_mark[1].activeSelf);
 		Assert.False(ui.team_mark[1].activeSelf);
-		Assert.InRange(theirs.GetComponent<ingame_ui>().time_left, ui.time_left - 0.1f, ui.time_left + 0.6f);
+		Assert.Contains("player 2's game: update_time on ui_Camera", Engine.output);
 		tap("button_score");
 		Assert.False(play.shown("score_bar"));
 		Application.platform = RuntimePlatform.WindowsPlayer;

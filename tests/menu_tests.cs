@@ -76,6 +76,11 @@ public class menu_tests
 			host.act("click 5 5");
 			Assert.False(play.shown("button_ok"));
 		}
+		Application.platform = RuntimePlatform.Android;
+		Assert.True(host.tap("kj"));
+		host.act("type");
+		Assert.False(play.shown("button_ok"));
+		Application.platform = RuntimePlatform.WindowsPlayer;
 		Assert.True(host.tap("kj"));
 		host.type("averyverylongname99");
 		host.act("click 5 5");

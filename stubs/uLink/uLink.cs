@@ -56,6 +56,10 @@ namespace uLink
 			if (mode == RPCMode.AllBuffered || mode == RPCMode.OthersBuffered) Network.buffer.Add(new Network.Call { id = id, sender = owner, name = name, args = args });
 			if (mode == RPCMode.All || mode == RPCMode.AllBuffered) Network.call(this, name, args);
 			foreach (NetworkView v in copies.ToList()) Network.call(v, name, args);
+			// A scene's view has no copies here (the scene is shared by every game); a call that reaches
+			// the others reaches each joined player's game, whose HUD is not played here.
+			if (mode != RPCMode.Server && holder == null && !gameObject.networked)
+				foreach (NetworkPlayer p in Network.players) Network.reached(p, name, gameObject);
 		}
 
 		// Each frame the owner's instance writes its state and every copy reads it back.
@@ -88,9 +92,11 @@ namespace uLink
 		internal static void call(NetworkView v, string name, object[] args)
 		{
 			if (!v || !v.gameObject.activeInHierarchy) return;
-			if (v.holder != null) Engine.print("player " + v.holder.Value.id + "'s game: " + name + " on " + v.gameObject.name);
+			if (v.holder != null) reached(v.holder.Value, name, v.gameObject);
 			foreach (MonoBehaviour mb in v.gameObject.scripts()) Engine.send(mb, name, args);
 		}
+
+		internal static void reached(NetworkPlayer p, string name, GameObject o) { Engine.print("player " + p.id + "'s game: " + name + " on " + o.name); }
 
 		public static void InitializeServer(int max, int port, bool nat)
 		{
@@ -111,6 +117,7 @@ namespace uLink
 		{
 			peerType = NetworkPeerType.Disconnected;
 			buffer.Clear();
+			players.Clear();
 		}
 
 		public static GameObject Instantiate(GameObject prefab, Vector3 position, Quaternion rotation, int group)
@@ -143,7 +150,7 @@ namespace uLink
 
 		// Another player joining (a number not used before in this match; their game gets its copy of
 		// each of our objects), leaving (their game's objects go), or this game losing its connection.
-		static List<NetworkPlayer> players = new List<NetworkPlayer>();
+		internal static List<NetworkPlayer> players = new List<NetworkPlayer>();
 		static int joined;
 		public static NetworkPlayer next_player() { return new NetworkPlayer(++joined + 1); }
 		public static void join(NetworkPlayer p)
