@@ -587,7 +587,7 @@ public class ingame_ui : MonoBehaviour
         // The feed line is shown locally only, because the connection is gone.
         update_info("DISCONNECT FROM SERVER!",9);
         uLink.Network.Disconnect(1000);
-        StartCoroutine(battle_end());
+        if(!game_end)StartCoroutine(battle_end());
     }
     public virtual IEnumerator battle_end()//遊戲結束
     {

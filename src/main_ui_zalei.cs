@@ -184,10 +184,10 @@ public class main_ui_zalei : MonoBehaviour
 		float reload_normal;
 		float damage_normal;
 		
-		armor_normal = float.Parse(cur_tank_base_data[2]);
-		speed_normal = float.Parse(cur_tank_base_data[1]);
-		reload_normal = float.Parse(cur_tank_base_data[3]);
-		damage_normal = float.Parse(cur_tank_base_data[4]);
+		armor_normal = float.Parse(cur_tank_base_data[2], System.Globalization.CultureInfo.InvariantCulture);
+		speed_normal = float.Parse(cur_tank_base_data[1], System.Globalization.CultureInfo.InvariantCulture);
+		reload_normal = float.Parse(cur_tank_base_data[3], System.Globalization.CultureInfo.InvariantCulture);
+		damage_normal = float.Parse(cur_tank_base_data[4], System.Globalization.CultureInfo.InvariantCulture);
 		
 		float armor_upgrade;
 		float speed_upgrade;

@@ -94,6 +94,7 @@ public partial class name_bar : MonoBehaviour
 				player_data.player_name = player_name;
 				button_ok.SetActive(true);
 			}
+			else button_ok.SetActive(false);
 			
 			print(PlayerPrefs.GetString("player_name"));
 		}

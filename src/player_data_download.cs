@@ -270,14 +270,17 @@ public class player_data_download: MonoBehaviour{
 		if(string.IsNullOrEmpty(data_WWW.error))
 		{
 			print(data_WWW.text);
-			string[] data_back = data_WWW.text.Split(new Char[]{'/','/'});
-			player_data.all_player_data[1] = data_back[0];
-			player_data.player_tank_repair_string[int.Parse(data_back[3])] = data_back[1];
-			player_data.player_repair_time_last[int.Parse(data_back[3])] = int.Parse(data_back[2]);
-			player_data.all_player_data[5] = player_data.player_cur_tank.ToString();
-			player_data.player_data_read();
-			main_ui.refresh_data();
-			reset();
+			if(data_WWW.text != "fuckyou")
+			{
+				string[] data_back = data_WWW.text.Split(new Char[]{'/','/'});
+				player_data.all_player_data[1] = data_back[0];
+				player_data.player_tank_repair_string[int.Parse(data_back[3])] = data_back[1];
+				player_data.player_repair_time_last[int.Parse(data_back[3])] = int.Parse(data_back[2]);
+				player_data.all_player_data[5] = player_data.player_cur_tank.ToString();
+				player_data.player_data_read();
+				main_ui.refresh_data();
+				reset();
+			}
 		}
 	}
 	
@@ -422,14 +425,17 @@ public class player_data_download: MonoBehaviour{
 		if(string.IsNullOrEmpty(data_WWW.error))
 		{
 			print(data_WWW.text);
-			string[] data_back = data_WWW.text.Split(new Char[]{'/','/'});
-			player_data.all_player_data[1] = data_back[0];
-			player_data.all_player_data[2] = data_back[1];
-			player_data.all_player_data[5] = player_data.player_cur_tank.ToString();
-			player_data.player_data_read();
-			main_ui.refresh_data();
-			reset();
-			check_pause.allow_pause = 0;
+			if(data_WWW.text != "fuckyou")
+			{
+				string[] data_back = data_WWW.text.Split(new Char[]{'/','/'});
+				player_data.all_player_data[1] = data_back[0];
+				player_data.all_player_data[2] = data_back[1];
+				player_data.all_player_data[5] = player_data.player_cur_tank.ToString();
+				player_data.player_data_read();
+				main_ui.refresh_data();
+				reset();
+				check_pause.allow_pause = 0;
+			}
 		}
 	}
 
@@ -444,12 +450,12 @@ public class player_data_download: MonoBehaviour{
 			print(data_WWW.text);
 			string[] data_back = data_WWW.text.Split(new Char[]{'/','/'});
 			player_data.wot_oil_price = int.Parse(data_back[0]);
-			player_data.wot_repair_finish_price = float.Parse(data_back[1]);
+			player_data.wot_repair_finish_price = float.Parse(data_back[1], System.Globalization.CultureInfo.InvariantCulture);
 			player_data.wot_upgrade_price = int.Parse(data_back[2]);
-			player_data.wot_upgrade_finshi_price = float.Parse(data_back[3]);
+			player_data.wot_upgrade_finshi_price = float.Parse(data_back[3], System.Globalization.CultureInfo.InvariantCulture);
 			player_data.wot_masterserver = data_back[4].Split(new Char[]{',',','});
-			player_data.wot_nuke_reload_time = float.Parse(data_back[5]);
-			player_data.wot_dead_time = float.Parse(data_back[6]);
+			player_data.wot_nuke_reload_time = float.Parse(data_back[5], System.Globalization.CultureInfo.InvariantCulture);
+			player_data.wot_dead_time = float.Parse(data_back[6], System.Globalization.CultureInfo.InvariantCulture);
 			player_data.wot_reborn_price = int.Parse(data_back[7]);
 			player_data.wot_score_multi = int.Parse(data_back[8]);
 			player_data.wot_exp_multi = int.Parse(data_back[9]);

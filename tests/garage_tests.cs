@@ -139,6 +139,15 @@ public class garage_tests
 		Assert.Equal(4, player_data.player_gem);
 		Assert.Equal(0, player_data.player_tank_damaged[0]);
 		Assert.True(play.shown("button_battle"));
+
+		// A repair the server refuses (started elsewhere): the mask waits, then all data is asked again.
+		play.post("battle_end", "player_cur_tank", "0", "player_score", "0", "player_dead", "2", "player_ammo_direct_coin", "0", "player_ammo_direct_gem", "0",
+			"player_ammo_bomb_coin", "0", "player_ammo_bomb_gem", "0", "player_ammo_nuke_gem", "0", "type_in", "1");
+		play.reenter();
+		play.post("repair", "player_cur_tank", "0");
+		tap("button_repair");
+		Assert.Empty(Engine.errors);
+		Assert.True(play.until(() => play.shown("button_finish_repair"), 12));
 	}
 
 	[Fact]

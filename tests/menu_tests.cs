@@ -90,6 +90,13 @@ public class menu_tests
 		host.type("a/b");
 		host.act("click 5 5");
 		Assert.False(play.shown("button_ok"));
+		// An accepted name edited on a phone's own keys, past its closed keyboard, to a refused one.
+		Application.platform = RuntimePlatform.Android;
+		Assert.True(host.tap("kj"));
+		host.type("Tanker7");
+		host.type("ab!");
+		host.act("touch 5 5");
+		Assert.False(play.shown("button_ok"));
 	}
 
 	[Fact]

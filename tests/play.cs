@@ -37,6 +37,7 @@ public static class play
 	// A fresh device and engine, opening a scene (the game's start is logo).
 	public static void open(string scene, string url = null, RuntimePlatform platform = RuntimePlatform.Android)
 	{
+		uLink.Network.Disconnect();
 		PlayerPrefs.values.Clear();
 		PlayerPrefs.file = null;
 		Application.opened.Clear();
@@ -52,7 +53,6 @@ public static class play
 		player_data.data_ready = false;
 		player_data.player_cur_tank = 0;
 		player_data.player_server = "http://127.0.0.1:9/";
-		uLink.Network.Disconnect();
 		uLink.MasterServer.games.Clear();
 		scenes.server = url ?? "http://127.0.0.1:9/";
 		Engine.build_scene = scenes.build;

@@ -99,6 +99,12 @@ public class server_tests
 		Engine.output.Clear();
 		host.run(51);
 		Assert.Contains("refresh!", Engine.output);
+
+		// A server that no longer knows the player refuses the refreshes: the garage keeps its data.
+		player_data.player_id = 999999;
+		play.reenter();
+		Assert.Empty(Engine.errors);
+		Assert.Equal("2000", play.text("coin_textmesh"));
 	}
 
 	[Fact]
@@ -114,6 +120,11 @@ public class server_tests
 	[Fact]
 	public void J9_garage_shows_the_figures_and_the_stats_of_the_tank()
 	{
+		// A phone whose locale writes decimals with a comma, reading the server's dotted ones.
+		System.Globalization.CultureInfo comma = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		comma.NumberFormat.NumberGroupSeparator = ".";
+		System.Globalization.CultureInfo.CurrentCulture = comma;
 		play.open("check", play.server());
 		player_data.player_name = "figures";
 		Assert.True(play.at("main"));
@@ -144,6 +155,10 @@ public class server_tests
 		Assert.Equal(4 + 10 * 80 / 160.1f, player_data.final_reload, 3);
 		Assert.True(host.find("armor_damage").transform.localScale.x > host.find("armor_upgrade").transform.localScale.x);
 		Assert.True(host.find("armor_upgrade").transform.localScale.x > host.find("armor_normal").transform.localScale.x);
+		Assert.Equal(0.5f, player_data.wot_repair_finish_price);
+		Assert.True(host.tap("button_next") && host.tap("button_next"));
+		Assert.Equal(3.8f, player_data.final_reload, 3);
+		System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
 	}
 
 	[Fact]

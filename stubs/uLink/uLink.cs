@@ -115,9 +115,11 @@ namespace uLink
 		public static void Disconnect() { Disconnect(0); }
 		public static void Disconnect(int timeout)
 		{
+			bool connected = peerType != NetworkPeerType.Disconnected;
 			peerType = NetworkPeerType.Disconnected;
 			buffer.Clear();
 			players.Clear();
+			if (connected) Engine.broadcast("uLink_OnDisconnectedFromServer", NetworkDisconnection.Disconnected);
 		}
 
 		public static GameObject Instantiate(GameObject prefab, Vector3 position, Quaternion rotation, int group)
