@@ -115,13 +115,19 @@ public class garage_tests
 		no_request("iap_coin_bar");
 	}
 
+	// Tank 0 dies twice in a match, and the garage opens again.
+	static void damaged_in_a_match()
+	{
+		play.post("battle_end", "player_cur_tank", "0", "player_score", "0", "player_dead", "2", "player_ammo_direct_coin", "0", "player_ammo_direct_gem", "0",
+			"player_ammo_bomb_coin", "0", "player_ammo_bomb_gem", "0", "player_ammo_nuke_gem", "0", "type_in", "1");
+		play.reenter();
+	}
+
 	[Fact]
 	public void J15_a_repair_is_paid_timed_and_finished_with_gems()
 	{
 		play.garage();
-		play.post("battle_end", "player_cur_tank", "0", "player_score", "0", "player_dead", "2", "player_ammo_direct_coin", "0", "player_ammo_direct_gem", "0",
-			"player_ammo_bomb_coin", "0", "player_ammo_bomb_gem", "0", "player_ammo_nuke_gem", "0", "type_in", "1");
-		play.reenter();
+		damaged_in_a_match();
 		Assert.Equal(40, player_data.player_tank_damaged[0]);
 		Assert.True(play.shown("button_repair") && play.shown("button_battle"));
 		player_data.player_coin = 99;
@@ -141,9 +147,7 @@ public class garage_tests
 		Assert.True(play.shown("button_battle"));
 
 		// A repair the server refuses (started elsewhere): the mask waits, then all data is asked again.
-		play.post("battle_end", "player_cur_tank", "0", "player_score", "0", "player_dead", "2", "player_ammo_direct_coin", "0", "player_ammo_direct_gem", "0",
-			"player_ammo_bomb_coin", "0", "player_ammo_bomb_gem", "0", "player_ammo_nuke_gem", "0", "type_in", "1");
-		play.reenter();
+		damaged_in_a_match();
 		play.post("repair", "player_cur_tank", "0");
 		tap("button_repair");
 		Assert.Empty(Engine.errors);
