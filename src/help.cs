@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class help : MonoBehaviour {
@@ -26,7 +25,7 @@ public class help : MonoBehaviour {
 			// scene with "main" as the next level.
 			page++;
 			deactive_all();
-			if (page < Extensions.get_length(help_all)) {
+			if (page < help_all.Length) {
 				help_all[page].SetActive(true);
 			} else {
 				loading.levelname = "main";

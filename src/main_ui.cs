@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 /// <summary>
@@ -740,7 +739,7 @@ public class main_ui : UnityEngine.MonoBehaviour
     {
         main_ui_zalei.refresh_ui_data();
         // A tank counts as owned when its index, as a string, is in player_all_tank_string.
-        if (RuntimeServices.op_Member((object)player_data.player_cur_tank.ToString(), (System.Collections.IList)player_data.player_all_tank_string)) {
+        if (Array.IndexOf(player_data.player_all_tank_string, player_data.player_cur_tank.ToString()) >= 0) {
             exp_limit_bar.SetActive(false);
             button_buy.SetActive(false);
             button_upgrade.SetActive(true);

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
 using System.Collections;
 
 [Serializable]
@@ -532,7 +531,7 @@ public class tank_con : UnityEngine.MonoBehaviour
 			enemy_name = enemy_name_in;
 			enemy_id = ememy_id_in;
 			enemy_paid_weapon_type = paid_type_in;
-			print(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("get damage ", damage_in), "   enemy name: "), enemy_name_in));
+			print("get damage " + damage_in + "   enemy name: " + enemy_name_in);
 		}
 	}
 
@@ -545,11 +544,11 @@ public class tank_con : UnityEngine.MonoBehaviour
 				player_dead++;
 				if (enemy_name != player_name)
 				{
-					((uLink.NetworkView)GameObject.Find("ui_Camera").GetComponent(typeof(uLink.NetworkView))).RPC("update_info", uLink.RPCMode.All, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(enemy_name, "  KILLED  "), player_name), "  WITH  "), enemy_paid_weapon_type);
+					((uLink.NetworkView)GameObject.Find("ui_Camera").GetComponent(typeof(uLink.NetworkView))).RPC("update_info", uLink.RPCMode.All, enemy_name + "  KILLED  " + player_name + "  WITH  ", enemy_paid_weapon_type);
 				}
 				else
 				{
-					((uLink.NetworkView)GameObject.Find("ui_Camera").GetComponent(typeof(uLink.NetworkView))).RPC("update_info", uLink.RPCMode.All, RuntimeServices.op_Addition(player_name, "  KILLED HIMSELF!"), enemy_paid_weapon_type);
+					((uLink.NetworkView)GameObject.Find("ui_Camera").GetComponent(typeof(uLink.NetworkView))).RPC("update_info", uLink.RPCMode.All, player_name + "  KILLED HIMSELF!", enemy_paid_weapon_type);
 				}
 			}
 			dead = true;
@@ -615,7 +614,7 @@ public class tank_con : UnityEngine.MonoBehaviour
 		}
 		if (((uLink.NetworkView)GetComponent(typeof(uLink.NetworkView))).isMine)
 		{
-			((uLink.NetworkView)GameObject.Find("ui_Camera").GetComponent(typeof(uLink.NetworkView))).RPC("update_info", uLink.RPCMode.All, RuntimeServices.op_Addition(player_name, " ENTERED GAME!"), 9);
+			((uLink.NetworkView)GameObject.Find("ui_Camera").GetComponent(typeof(uLink.NetworkView))).RPC("update_info", uLink.RPCMode.All, player_name + " ENTERED GAME!", 9);
 		}
 	}
 

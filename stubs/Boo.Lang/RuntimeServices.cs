@@ -1,15 +1,10 @@
 // Stand-in for the Boo language runtime (Boo.Lang.Runtime), only what the scripts call.
 using System;
-using System.Collections;
 
 namespace Boo.Lang.Runtime
 {
 	public static class RuntimeServices
 	{
-		// Is the item in the list.
-		public static bool op_Member(object item, IList list) { return list != null && list.Contains(item); }
-		// Joins the two as text.
-		public static string op_Addition(object a, object b) { return Convert.ToString(a) + Convert.ToString(b); }
 		// Equal objects, or arrays of equal items.
 		public static bool EqualityOperator(object a, object b)
 		{
