@@ -89,10 +89,6 @@ public class main_ui : UnityEngine.MonoBehaviour
     public UnityEngine.AudioClip button_sound;
     public UnityEngine.AudioClip error_sound;
     
-    public main_ui() //Constructor
-    {
-    }
-
     /// <summary>
     /// Restores settings widgets from PlayerPrefs so the marks and knobs match stored values on
     /// entry.
@@ -121,13 +117,13 @@ public class main_ui : UnityEngine.MonoBehaviour
         float _collider_sens_x = collider_sensitivity.transform.TransformPoint(new UnityEngine.Vector3((PlayerPrefs.GetFloat("sensitivity") - 0.5f), 0, 0)).x;
         UnityEngine.Vector3 _sensitivity_pos_v3 = sensitivity.transform.position;
         // Only x is copied, so the knob keeps its own y and z and stays on the slider track.
-        float _sens_x = (_sensitivity_pos_v3.x = _collider_sens_x);
+        _sensitivity_pos_v3.x = _collider_sens_x;
         sensitivity.transform.position = _sensitivity_pos_v3;
         // Same mapping as sensitivity: a stored graphic of 0.25 becomes local x -0.25.
-        float _collider_gtap_x = collider_graphic.transform.TransformPoint(new UnityEngine.Vector3((PlayerPrefs.GetFloat("graphic") - 0.5f), 0, 0)).x;
-        UnityEngine.Vector3 _gtap_pos_v3 = graphic.transform.position;
-        float _graphic_x = (_gtap_pos_v3.x = _collider_gtap_x);
-        graphic.transform.position = _gtap_pos_v3;
+        float _collider_graphic_x = collider_graphic.transform.TransformPoint(new UnityEngine.Vector3((PlayerPrefs.GetFloat("graphic") - 0.5f), 0, 0)).x;
+        UnityEngine.Vector3 _graphic_pos_v3 = graphic.transform.position;
+        _graphic_pos_v3.x = _collider_graphic_x;
+        graphic.transform.position = _graphic_pos_v3;
     }
 
     /// <summary>
@@ -137,11 +133,10 @@ public class main_ui : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void Update()
     {
-        UnityEngine.Ray _ray = camera_ui.ScreenPointToRay(Input.mousePosition);
-        UnityEngine.RaycastHit _mouse_collider;
-        _mouse_collider = default(UnityEngine.RaycastHit);
+        UnityEngine.Ray ray = camera_ui.ScreenPointToRay(Input.mousePosition);
+        UnityEngine.RaycastHit hit;
         // Both the click sound and every action need a hit, so clicks on empty space do nothing.
-        if (Physics.Raycast(_ray, out _mouse_collider, 100)) {
+        if (Physics.Raycast(ray, out hit, 100)) {
             if (Input.GetMouseButtonDown(0)) {
                 AudioSource.PlayClipAtPoint(button_sound, new UnityEngine.Vector3(0, 0, 0));
             }
@@ -149,38 +144,38 @@ public class main_ui : UnityEngine.MonoBehaviour
                 if (Input.GetMouseButtonUp(0)) {
                     // The fuel button opens the refill panel over the main bar only, with the tank
                     // info and tank buttons hidden.
-                    if (((Component)_mouse_collider.collider).gameObject == button_fuel_add) {
+                    if (hit.collider.gameObject == button_fuel_add) {
                         close_all_bar();
                         main_button_bar.SetActive(true);
                         refill_bar.SetActive(true);
                     }
                     else {
-                        if (((Component)_mouse_collider.collider).gameObject == button_coin_add) {
+                        if (hit.collider.gameObject == button_coin_add) {
                             normal_bar_state();
                             iap_coin_bar.SetActive(true);
                         }
                         else {
-                            if (((Component)_mouse_collider.collider).gameObject == button_gem_add) {
+                            if (hit.collider.gameObject == button_gem_add) {
                                 normal_bar_state();
                                 iap_gem_bar.SetActive(true);
                             }
                             else {
-                                if (((Component)_mouse_collider.collider).gameObject == button_iap_coin_back) {
+                                if (hit.collider.gameObject == button_iap_coin_back) {
                                     normal_bar_state();
                                 }
                                 else {
-                                    if (((Component)_mouse_collider.collider).gameObject == button_iap_gem_back) {
+                                    if (hit.collider.gameObject == button_iap_gem_back) {
                                         normal_bar_state();
                                     }
                                     else {
-                                        if (((Component)_mouse_collider.collider).gameObject == button_refill_back) {
+                                        if (hit.collider.gameObject == button_refill_back) {
                                             normal_bar_state();
                                         }
                                         else {
                                             // The gem check here is only a client-side gate before
                                             // buy_oil; the purchase and the balance change happen
                                             // in that coroutine.
-                                            if (((Component)_mouse_collider.collider).gameObject == button_refill) {
+                                            if (hit.collider.gameObject == button_refill) {
                                                 if (player_data.player_gem >= player_data.wot_oil_price) {
                                                     player_data_download.StartCoroutine_Auto(player_data_download.buy_oil());
                                                     normal_bar_state();
@@ -197,7 +192,7 @@ public class main_ui : UnityEngine.MonoBehaviour
                                                 }
                                             }
                                             else {
-                                                if (((Component)_mouse_collider.collider).gameObject == button_setup) {
+                                                if (hit.collider.gameObject == button_setup) {
                                                     // The settings button toggles: a second press on an
                                                     // open setup bar returns to the normal layout.
                                                     if (setup_bar.activeSelf) {
@@ -211,7 +206,7 @@ public class main_ui : UnityEngine.MonoBehaviour
                                                     }
                                                 }
                                                 else {
-                                                    if (((Component)_mouse_collider.collider).gameObject == collider_invert_y) {
+                                                    if (hit.collider.gameObject == collider_invert_y) {
                                                         // The mark's current visibility is the toggle state.
                                                         // Hidden means invert is on, and 1 is stored, while
                                                         // the shown state stores -1. player_data.invert_y
@@ -224,12 +219,12 @@ public class main_ui : UnityEngine.MonoBehaviour
                                                         }
                                                         else {
                                                             invert_y_mark.SetActive(true);
-                                                            PlayerPrefs.SetInt("invert_y", (- 1));
+                                                            PlayerPrefs.SetInt("invert_y", -1);
                                                             player_data.invert_y = -1;
                                                         }
                                                     }
                                                     else {
-                                                        if (((Component)_mouse_collider.collider).gameObject == collider_music) {
+                                                        if (hit.collider.gameObject == collider_music) {
                                                             // Music is stored as 1 or 0; Start reads only 1 as
                                                             // on.
                                                             if (music_mark.activeSelf) {
@@ -244,26 +239,16 @@ public class main_ui : UnityEngine.MonoBehaviour
                                                             }
                                                         }
                                                         else {
-                                                            // These variables are declared at this level but are
-                                                            // used only in the slider branches below.
-                                                            UnityEngine.GameObject _sun;
-                                                            float _taprot;
-                                                            UnityEngine.Vector3 _pos;
-                                                            float _graphic_hit_x;
-                                                            UnityEngine.Vector3 _graphic_pos;
-                                                            if (((Component)_mouse_collider.collider).gameObject == collider_sensitivity) {
+                                                            if (hit.collider.gameObject == collider_sensitivity) {
                                                                 // The knob jumps to the hit's world x, while the
                                                                 // stored value comes from the local x. The collider
                                                                 // is taken to span -0.5 to 0.5 locally, so storing x
                                                                 // + 0.5 gives 0 to 1. For example, a hit at local x
                                                                 // 0.1 stores 0.6.
-                                                                _taprot = _mouse_collider.point.x;
-                                                                _pos = sensitivity.transform.position;
-                                                                float _sens_x;
-                                                                _pos.x = (_sens_x = _taprot);
-                                                                UnityEngine.Vector3 _sens_pos;
-                                                                sensitivity.transform.position = (_sens_pos = _pos);
-                                                                sens_pos_local = collider_sensitivity.transform.InverseTransformPoint(_mouse_collider.point);
+                                                                UnityEngine.Vector3 _sensitivity_pos = sensitivity.transform.position;
+                                                                _sensitivity_pos.x = hit.point.x;
+                                                                sensitivity.transform.position = _sensitivity_pos;
+                                                                sens_pos_local = collider_sensitivity.transform.InverseTransformPoint(hit.point);
                                                                 // Written on every release over the slider, with no
                                                                 // clamping. The value is bounded only by the
                                                                 // collider's extent.
@@ -271,23 +256,19 @@ public class main_ui : UnityEngine.MonoBehaviour
                                                                 player_data.sensitivity = (sens_pos_local.x + 0.5f);
                                                             }
                                                             else {
-                                                                if (((Component)_mouse_collider.collider).gameObject == collider_graphic) {
-                                                                    _graphic_hit_x = _mouse_collider.point.x;
-                                                                    _graphic_pos = graphic.transform.position;
-                                                                    float _graphic_x;
-                                                                    _graphic_pos.x = (_graphic_x = _graphic_hit_x);
-                                                                    UnityEngine.Vector3 _graphic_pos_set;
-                                                                    graphic.transform.position = (_graphic_pos_set = _graphic_pos);
+                                                                if (hit.collider.gameObject == collider_graphic) {
+                                                                    UnityEngine.Vector3 _graphic_pos = graphic.transform.position;
+                                                                    _graphic_pos.x = hit.point.x;
+                                                                    graphic.transform.position = _graphic_pos;
                                                                     // Same mapping as sensitivity; a hit at local x -0.3
                                                                     // stores graphic 0.2.
-                                                                    graphic_pos_local = collider_graphic.transform.InverseTransformPoint(_mouse_collider.point);
+                                                                    graphic_pos_local = collider_graphic.transform.InverseTransformPoint(hit.point);
                                                                     PlayerPrefs.SetFloat("graphic", (graphic_pos_local.x + 0.5f));
                                                                     player_data.graphic = (graphic_pos_local.x + 0.5f);
-                                                                    _sun = null;
                                                                     // The sun light is found by tag each time and may be
                                                                     // absent in this scene, so shadows change only when
                                                                     // it exists.
-                                                                    _sun = UnityEngine.GameObject.FindWithTag("sun");
+                                                                    UnityEngine.GameObject _sun = UnityEngine.GameObject.FindWithTag("sun");
                                                                     if (_sun != null) {
                                                                         // Below 0.3 shadows are off. At 0.3 or above, hard
                                                                         // shadows are enabled and the shadow distance is set
@@ -310,7 +291,7 @@ public class main_ui : UnityEngine.MonoBehaviour
                                                                     }
                                                                 }
                                                                 else {
-                                                                    if (((Component)_mouse_collider.collider).gameObject == button_chat) {
+                                                                    if (hit.collider.gameObject == button_chat) {
                                                                         // The target scene is set on the static field before
                                                                         // the intermediate scene loads, since loading.Start
                                                                         // reads it after unloading.
@@ -318,7 +299,7 @@ public class main_ui : UnityEngine.MonoBehaviour
                                                                         Application.LoadLevel("loading");
                                                                     }
                                                                     else {
-                                                                        if (((Component)_mouse_collider.collider).gameObject == button_upgrade) {
+                                                                        if (hit.collider.gameObject == button_upgrade) {
                                                                             // Upgrade and ammo act like setup: the button opens
                                                                             // its bar and hides the tank buttons, and a second
                                                                             // press closes it.
@@ -332,7 +313,7 @@ public class main_ui : UnityEngine.MonoBehaviour
                                                                             }
                                                                         }
                                                                         else {
-                                                                            if (((Component)_mouse_collider.collider).gameObject == button_ammo) {
+                                                                            if (hit.collider.gameObject == button_ammo) {
                                                                                 if (ammo_bar.activeSelf) {
                                                                                     normal_bar_state();
                                                                                 }
@@ -345,7 +326,7 @@ public class main_ui : UnityEngine.MonoBehaviour
                                                                             else {
                                                                                 // Battle hides everything, including the main bar,
                                                                                 // and shows only the game mode choice.
-                                                                                if (((Component)_mouse_collider.collider).gameObject == button_battle) {
+                                                                                if (hit.collider.gameObject == button_battle) {
                                                                                     close_all_bar();
                                                                                     gametype_bar.SetActive(true);
                                                                                 }
@@ -355,7 +336,7 @@ public class main_ui : UnityEngine.MonoBehaviour
                                                                                     // line up with the buy_ammo argument: 0 coin, 1 gem,
                                                                                     // 2 coin, 3 gem, 4 gem. A non-numeric entry makes
                                                                                     // int.Parse throw.
-                                                                                    if (((Component)_mouse_collider.collider).gameObject == button_direct_coin) {
+                                                                                    if (hit.collider.gameObject == button_direct_coin) {
                                                                                         if (player_data.player_coin >= int.Parse(this.main_ui_zalei.cur_tank_base_data[10])) {
                                                                                             // Unlike upgrades, ammo purchases reset the layout
                                                                                             // before the request starts.
@@ -369,7 +350,7 @@ public class main_ui : UnityEngine.MonoBehaviour
                                                                                         }
                                                                                     }
                                                                                     else {
-                                                                                        if (((Component)_mouse_collider.collider).gameObject == button_direct_gem) {
+                                                                                        if (hit.collider.gameObject == button_direct_gem) {
                                                                                             if (player_data.player_gem >= int.Parse(this.main_ui_zalei.cur_tank_base_data[11])) {
                                                                                                 normal_bar_state();
                                                                                                 player_data_download.StartCoroutine_Auto(player_data_download.buy_ammo(1));
@@ -381,7 +362,7 @@ public class main_ui : UnityEngine.MonoBehaviour
                                                                                             }
                                                                                         }
                                                                                         else {
-                                                                                            if (((Component)_mouse_collider.collider).gameObject == button_bomb_coin) {
+                                                                                            if (hit.collider.gameObject == button_bomb_coin) {
                                                                                                 if (player_data.player_coin >= int.Parse(this.main_ui_zalei.cur_tank_base_data[12])) {
                                                                                                     normal_bar_state();
                                                                                                     player_data_download.StartCoroutine_Auto(player_data_download.buy_ammo(2));
@@ -393,7 +374,7 @@ public class main_ui : UnityEngine.MonoBehaviour
                                                                                                 }
                                                                                             }
                                                                                             else {
-                                                                                                if (((Component)_mouse_collider.collider).gameObject == button_bomb_gem) {
+                                                                                                if (hit.collider.gameObject == button_bomb_gem) {
                                                                                                     if (player_data.player_gem >= int.Parse(this.main_ui_zalei.cur_tank_base_data[13])) {
                                                                                                         normal_bar_state();
                                                                                                         player_data_download.StartCoroutine_Auto(player_data_download.buy_ammo(3));
@@ -405,7 +386,7 @@ public class main_ui : UnityEngine.MonoBehaviour
                                                                                                     }
                                                                                                 }
                                                                                                 else {
-                                                                                                    if (((Component)_mouse_collider.collider).gameObject == button_nuke_gem) {
+                                                                                                    if (hit.collider.gameObject == button_nuke_gem) {
                                                                                                         if (player_data.player_gem >= int.Parse(this.main_ui_zalei.cur_tank_base_data[14])) {
                                                                                                             normal_bar_state();
                                                                                                             player_data_download.StartCoroutine_Auto(player_data_download.buy_ammo(4));
@@ -422,7 +403,7 @@ public class main_ui : UnityEngine.MonoBehaviour
                                                                                                         // upgrade_tank gets 0 for armor, 1 for speed, 2 for
                                                                                                         // reload and 3 for damage. On success the upgrade
                                                                                                         // bar stays open.
-                                                                                                        if (((Component)_mouse_collider.collider).gameObject == button_armor) {
+                                                                                                        if (hit.collider.gameObject == button_armor) {
                                                                                                             if (player_data.player_coin >= int.Parse(this.main_ui_zalei.upgrade_armor_textmesh.text)) {
                                                                                                                 player_data_download.StartCoroutine_Auto(player_data_download.upgrade_tank(0));
                                                                                                             }
@@ -433,7 +414,7 @@ public class main_ui : UnityEngine.MonoBehaviour
                                                                                                             }
                                                                                                         }
                                                                                                         else {
-                                                                                                            if (((Component)_mouse_collider.collider).gameObject == button_speed) {
+                                                                                                            if (hit.collider.gameObject == button_speed) {
                                                                                                                 if (player_data.player_coin >= int.Parse(this.main_ui_zalei.upgrade_speed_textmesh.text)) {
                                                                                                                     player_data_download.StartCoroutine_Auto(player_data_download.upgrade_tank(1));
                                                                                                                 }
@@ -444,7 +425,7 @@ public class main_ui : UnityEngine.MonoBehaviour
                                                                                                                 }
                                                                                                             }
                                                                                                             else {
-                                                                                                                if (((Component)_mouse_collider.collider).gameObject == button_reload) {
+                                                                                                                if (hit.collider.gameObject == button_reload) {
                                                                                                                     if (player_data.player_coin >= int.Parse(this.main_ui_zalei.upgrade_reload_textmesh.text)) {
                                                                                                                         player_data_download.StartCoroutine_Auto(player_data_download.upgrade_tank(2));
                                                                                                                     }
@@ -455,7 +436,7 @@ public class main_ui : UnityEngine.MonoBehaviour
                                                                                                                     }
                                                                                                                 }
                                                                                                                 else {
-                                                                                                                    if (((Component)_mouse_collider.collider).gameObject == button_damage) {
+                                                                                                                    if (hit.collider.gameObject == button_damage) {
                                                                                                                         if (player_data.player_coin >= int.Parse(this.main_ui_zalei.upgrade_damage_textmesh.text)) {
                                                                                                                             player_data_download.StartCoroutine_Auto(player_data_download.upgrade_tank(3));
                                                                                                                         }
@@ -466,7 +447,7 @@ public class main_ui : UnityEngine.MonoBehaviour
                                                                                                                         }
                                                                                                                     }
                                                                                                                     else {
-                                                                                                                        if (((Component)_mouse_collider.collider).gameObject == button_finish_upgrade) {
+                                                                                                                        if (hit.collider.gameObject == button_finish_upgrade) {
                                                                                                                             // Finishing an upgrade is paid in gems, at the price
                                                                                                                             // shown in upgrade_finish_price_textmesh.
                                                                                                                             if (player_data.player_gem >= int.Parse(this.main_ui_zalei.upgrade_finish_price_textmesh.text)) {
@@ -479,7 +460,7 @@ public class main_ui : UnityEngine.MonoBehaviour
                                                                                                                             }
                                                                                                                         }
                                                                                                                         else {
-                                                                                                                            if (((Component)_mouse_collider.collider).gameObject == button_buy) {
+                                                                                                                            if (hit.collider.gameObject == button_buy) {
                                                                                                                                 // Base data index 5 selects the currency: "0" means
                                                                                                                                 // coins and any other value means gems. Both use the
                                                                                                                                 // same displayed price.
@@ -510,7 +491,7 @@ public class main_ui : UnityEngine.MonoBehaviour
                                                                                                                                 }
                                                                                                                             }
                                                                                                                             else {
-                                                                                                                                if (((Component)_mouse_collider.collider).gameObject == button_repair) {
+                                                                                                                                if (hit.collider.gameObject == button_repair) {
                                                                                                                                     // Repair costs coins, while finishing a repair costs
                                                                                                                                     // gems. Each button is hidden once its request
                                                                                                                                     // starts, which blocks repeated clicks.
@@ -525,7 +506,7 @@ public class main_ui : UnityEngine.MonoBehaviour
                                                                                                                                     }
                                                                                                                                 }
                                                                                                                                 else {
-                                                                                                                                    if (((Component)_mouse_collider.collider).gameObject == button_finish_repair) {
+                                                                                                                                    if (hit.collider.gameObject == button_finish_repair) {
                                                                                                                                         if (player_data.player_gem >= int.Parse(this.main_ui_zalei.repair_finish_textmesh.text)) {
                                                                                                                                             button_finish_repair.SetActive(false);
                                                                                                                                             player_data_download.StartCoroutine_Auto(player_data_download.finish_repair());
@@ -537,7 +518,7 @@ public class main_ui : UnityEngine.MonoBehaviour
                                                                                                                                         }
                                                                                                                                     }
                                                                                                                                     else {
-                                                                                                                                        if (((Component)_mouse_collider.collider).gameObject == button_next) {
+                                                                                                                                        if (hit.collider.gameObject == button_next) {
                                                                                                                                             // Tank indices wrap within 0 to 15: next from 15
                                                                                                                                             // goes to 0. The per-tank arrays indexed in
                                                                                                                                             // refresh_data must hold at least 16 entries.
@@ -553,7 +534,7 @@ public class main_ui : UnityEngine.MonoBehaviour
                                                                                                                                             show_tank.change_tank();
                                                                                                                                         }
                                                                                                                                         else {
-                                                                                                                                            if (((Component)_mouse_collider.collider).gameObject == button_previous) {
+                                                                                                                                            if (hit.collider.gameObject == button_previous) {
                                                                                                                                                 // Previous from 0 wraps to 15.
                                                                                                                                                 if (player_data.player_cur_tank > 0) {
                                                                                                                                                     player_data.player_cur_tank--;
@@ -565,11 +546,11 @@ public class main_ui : UnityEngine.MonoBehaviour
                                                                                                                                                 show_tank.change_tank();
                                                                                                                                             }
                                                                                                                                             else {
-                                                                                                                                                if (((Component)_mouse_collider.collider).gameObject == button_gametype_back) {
+                                                                                                                                                if (hit.collider.gameObject == button_gametype_back) {
                                                                                                                                                     normal_bar_state();
                                                                                                                                                 }
                                                                                                                                                 else {
-                                                                                                                                                    if (((Component)_mouse_collider.collider).gameObject == button_deathmatch) {
+                                                                                                                                                    if (hit.collider.gameObject == button_deathmatch) {
                                                                                                                                                         // Entering any mode requires wot_fight_oil fuel. If
                                                                                                                                                         // there is not enough, the refill panel opens
                                                                                                                                                         // instead, and the first time, if a game_url is set,
@@ -595,7 +576,7 @@ public class main_ui : UnityEngine.MonoBehaviour
                                                                                                                                                         }
                                                                                                                                                     }
                                                                                                                                                     else {
-                                                                                                                                                        if (((Component)_mouse_collider.collider).gameObject == button_teamfight) {
+                                                                                                                                                        if (hit.collider.gameObject == button_teamfight) {
                                                                                                                                                             if (player_data.player_oil >= player_data.wot_fight_oil) {
                                                                                                                                                                 close_all_bar();
                                                                                                                                                                 player_data.game_type = "wot_teamfight";
@@ -615,7 +596,7 @@ public class main_ui : UnityEngine.MonoBehaviour
                                                                                                                                                             }
                                                                                                                                                         }
                                                                                                                                                         else {
-                                                                                                                                                            if (((Component)_mouse_collider.collider).gameObject == button_legionswar) {
+                                                                                                                                                            if (hit.collider.gameObject == button_legionswar) {
                                                                                                                                                                 if (player_data.player_oil >= player_data.wot_fight_oil) {
                                                                                                                                                                     close_all_bar();
                                                                                                                                                                     // Legions war sets the same game_type as teamfight,
@@ -637,7 +618,7 @@ public class main_ui : UnityEngine.MonoBehaviour
                                                                                                                                                                 }
                                                                                                                                                             }
                                                                                                                                                             else {
-                                                                                                                                                                if (((Component)_mouse_collider.collider).gameObject == button_server_back) {
+                                                                                                                                                                if (hit.collider.gameObject == button_server_back) {
                                                                                                                                                                     close_all_bar();
                                                                                                                                                                     gametype_bar.SetActive(true);
                                                                                                                                                                 }
@@ -646,7 +627,7 @@ public class main_ui : UnityEngine.MonoBehaviour
                                                                                                                                                                     // rating_oil reward, then opens game_url. The reward
                                                                                                                                                                     // is requested on every accept, but setting "rating"
                                                                                                                                                                     // to 1 hides the prompt from then on.
-                                                                                                                                                                    if (((Component)_mouse_collider.collider).gameObject == rat_ok) {
+                                                                                                                                                                    if (hit.collider.gameObject == rat_ok) {
                                                                                                                                                                         rating_bar.SetActive(false);
                                                                                                                                                                         PlayerPrefs.SetInt("rating", 1);
                                                                                                                                                                         player_data_download.StartCoroutine_Auto(player_data_download.rating_oil());
@@ -655,7 +636,7 @@ public class main_ui : UnityEngine.MonoBehaviour
                                                                                                                                                                     else {
                                                                                                                                                                         // Declining also sets "rating" to 1, so the prompt
                                                                                                                                                                         // never appears again.
-                                                                                                                                                                        if (((Component)_mouse_collider.collider).gameObject == rat_back) {
+                                                                                                                                                                        if (hit.collider.gameObject == rat_back) {
                                                                                                                                                                             rating_bar.SetActive(false);
                                                                                                                                                                             PlayerPrefs.SetInt("rating", 1);
                                                                                                                                                                         }
