@@ -244,8 +244,8 @@ public class cam_con : MonoBehaviour
 
 		    if(Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.WindowsWebPlayer)
 		    {
-			      // Negated to match the touch convention (origin minus finger); line 291 flips it
-			      // back.
+			      // Negated to match the touch convention (origin minus finger); tank_con.move_dir
+			      // below flips it back.
 			      move_dir.y = -Input.GetAxis("Vertical");
 			      move_dir.x = -Input.GetAxis("Horizontal");
 			      if(move_dir != Vector2.zero)

@@ -29,8 +29,7 @@ public class explosion_manager : MonoBehaviour {
 	}
 	
 	public void do_hit(Vector3 pos){
-		GameObject make = null;
-		make= (GameObject)Instantiate(explosion_hit,pos, transform.rotation);
+		GameObject make=(GameObject)Instantiate(explosion_hit,pos, transform.rotation);
 		make.SetActive(true);
 	}
 	
@@ -40,9 +39,8 @@ public class explosion_manager : MonoBehaviour {
 	}
 	
 	public void smoke_nuke(Vector3 pos){	
-		GameObject make = null;
 		// The nuke smoke is raised 3 units above the impact point.
-		make= (GameObject)Instantiate(smork_nuke,pos+new Vector3(0,3,0), transform.rotation);
+		GameObject make=(GameObject)Instantiate(smork_nuke,pos+new Vector3(0,3,0), transform.rotation);
 		make.SetActive(true);
 	}
 	
@@ -80,26 +78,22 @@ public class explosion_manager : MonoBehaviour {
 	}
 	
 	public void do_explosion_big(Vector3 pos){
-		GameObject make = null;
-		make= (GameObject)Instantiate(explosion_big,pos, transform.rotation);
+		GameObject make=(GameObject)Instantiate(explosion_big,pos, transform.rotation);
 		make.SetActive(true);
 	}
 	
 	public void do_explosion_mid(Vector3 pos){
-		GameObject make = null;
-		make= (GameObject)Instantiate(explosion_mid,pos, transform.rotation);
+		GameObject make=(GameObject)Instantiate(explosion_mid,pos, transform.rotation);
 		make.SetActive(true);
 	}
 	
 	public void do_smoke_big(Vector3 pos){
-		GameObject make = null;
-		make= (GameObject)Instantiate(smoke_big,pos, transform.rotation);
+		GameObject make=(GameObject)Instantiate(smoke_big,pos, transform.rotation);
 		make.SetActive(true);
 	}
 	
 	public void do_spark(Vector3 pos){
-		GameObject make = null;
-		make= (GameObject)Instantiate(spark,pos, transform.rotation);
+		GameObject make=(GameObject)Instantiate(spark,pos, transform.rotation);
 		make.SetActive(true);
 	}
 	
@@ -109,8 +103,7 @@ public class explosion_manager : MonoBehaviour {
 	public void do_smoke_trail(int num, Vector3 pos){
 		int i;
 		for (i = 0; i < num; i++) {
-			GameObject make = null;
-			make= (GameObject)Instantiate(smoke_trail,pos, transform.rotation);
+			GameObject make=(GameObject)Instantiate(smoke_trail,pos, transform.rotation);
 			make.SetActive(true);
 		}
 	}
@@ -118,8 +111,7 @@ public class explosion_manager : MonoBehaviour {
 	public void do_smoke_trail_big(int num, Vector3 pos){
 		int i;
 		for (i = 0; i < num; i++) {
-			GameObject make = null;
-			make= (GameObject)Instantiate(smoke_trail_big,pos, transform.rotation);
+			GameObject make=(GameObject)Instantiate(smoke_trail_big,pos, transform.rotation);
 			make.SetActive(true);
 		}
 	}

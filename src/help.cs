@@ -35,14 +35,8 @@ public class help : MonoBehaviour {
 	}
 
 	public virtual void deactive_all() {
-		GameObject page_object;
-		var j = 0;
-		var pages = help_all;
-		var max = pages.Length;
-		while (j < max) {
-			page_object = pages[j];
+		foreach (GameObject page_object in help_all) {
 			page_object.SetActive(false);
-			j++;
 		}
 	}
 }

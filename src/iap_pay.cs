@@ -64,8 +64,7 @@ public class iap_pay : MonoBehaviour
     public virtual IEnumerator paypal_pay(int id)
     {
         yield return new WaitForSeconds(0.1f);
-        string new_url = null;
-        new_url = paypal_pay_url + "?" + "player_id=" + player_data.player_id + "&" + "product=" + product_id_all[id] + "&" + "server_id=" + player_data.player_server_id;
+        string new_url = paypal_pay_url + "?" + "player_id=" + player_data.player_id + "&" + "product=" + product_id_all[id] + "&" + "server_id=" + player_data.player_server_id;
         Application.OpenURL(new_url);
         yield return new WaitForSeconds(1);
         player_data_download.StartCoroutine(player_data_download.refresh_player_money());

@@ -285,11 +285,11 @@ public class ingame_ui : MonoBehaviour
             
             // 0.62 is treated as the rendered width of one character, so this is the number of
             // characters that fit the current width.
-            self_change_line = (int)(text_selftalk.renderer.bounds.size.x / (float)0.62);
+            self_change_line = (int)(text_selftalk.renderer.bounds.size.x / 0.62f);
             self_length = string_selftalk.Length;
             // Characters per line. Example: 30 characters over a width of 3.1 (5 units) gives 6,
             // so breaks come at 6, 12, 18 and 24. After the fourth break, no more are added.
-            text_one_line = (int)(string_selftalk.Length / (text_selftalk.renderer.bounds.size.x / (float)0.62));
+            text_one_line = (int)(string_selftalk.Length / (text_selftalk.renderer.bounds.size.x / 0.62f));
             
             for(int i=0; i<string_selftalk.Length;i++)
             {
@@ -365,8 +365,6 @@ public class ingame_ui : MonoBehaviour
             // checked before each line is added, so the last line kept can overflow.
             new_talk=string_talk.Split("\n"[0]);
             
-            int lines01=0;
-            lines01=new_talk.Length;
             for(int i=0; i<new_talk.Length ;i++)
             {
                 if(text_talk.renderer.bounds.size.y>=0.88f)break;
@@ -409,8 +407,6 @@ public class ingame_ui : MonoBehaviour
         text_talk.text=System.String.Empty;
         new_talk=string_talk.Split("\n"[0]);
         
-        var lines02=0;
-        lines02=new_talk.Length;
         for(int i=0; i<new_talk.Length ;i++)
         {
             if(text_talk.renderer.bounds.size.y>=0.88f)break;
@@ -546,7 +542,6 @@ public class ingame_ui : MonoBehaviour
             {
                 if(disconnect_player.GetComponent<uLink.NetworkView>().owner==player_info)
                 {
-                    tmp_tank_con=null;
                     tmp_tank_con=(tank_con)disconnect_player.GetComponent("tank_con");
                     // The leaving player is announced before the server removes their buffered
                     // RPCs and network objects.

@@ -7,13 +7,9 @@ using System;
 [Serializable]
 public class loading : UnityEngine.MonoBehaviour
 {
-    public loading() //Constructor
-    {
-    }
-
     [NonSerialized]
     public static string levelname;
-    static loading() //Static Constructor
+    static loading()
     {
         // Default target until a caller sets levelname, as main_ui does before loading "help".
         loading.levelname = "logo";

@@ -297,9 +297,7 @@ public class main_ui_zalei : MonoBehaviour
 	/// </summary>
 	public virtual float solve_length( float max_in, float min_in, float num_in  ) 
 	{
-		float length_out;
-		length_out = 0;
-		length_out = (num_in - min_in) / (max_in - min_in);
+		float length_out = (num_in - min_in) / (max_in - min_in);
 		// Writing the check as !(x >= 0) also catches NaN, which a plain x < 0 test would let
 		// through.
 		if(!(length_out >= 0))

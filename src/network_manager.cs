@@ -33,8 +33,7 @@ public class network_manager : MonoBehaviour {
 			// host_server writes as "back_id/exp"; with "3/1200" this picks background 3.
 			back_id=int.Parse(hostdata[player_data.server_id].comment.Split(new char[]{"/"[0]})[0]);
 		}
-		GameObject clone_back = null;
-		clone_back=(GameObject)Instantiate(background_all[back_id],new Vector3(0,0,0),background_all[back_id].transform.rotation);
+		GameObject clone_back=(GameObject)Instantiate(background_all[back_id],new Vector3(0,0,0),background_all[back_id].transform.rotation);
 		yield return null;
 		setup_terrain ();
 		yield return null;
@@ -78,14 +77,12 @@ public class network_manager : MonoBehaviour {
 	
 	public IEnumerator  born_player ( float time_in ){
 		yield return new WaitForSeconds (time_in );
-		GameObject clone_tank = null;
 		// The tank is created high above the map at (100,1000,100), so it starts clear of the
 		// terrain.
-		clone_tank=uLink.Network.Instantiate(tank_all[player_data.player_cur_tank],new Vector3(100,1000,100),tank_all[player_data.player_cur_tank].transform.rotation,0);
+		GameObject clone_tank=uLink.Network.Instantiate(tank_all[player_data.player_cur_tank],new Vector3(100,1000,100),tank_all[player_data.player_cur_tank].transform.rotation,0);
 		yield return null;
 		
-		string grounp_name = null;
-		grounp_name="aaa";
+		string grounp_name="aaa";
 		// Deathmatch keeps the name "aaa", so no team is chosen; otherwise the server always takes
 		// grounp_01 and a client joins grounp_02 only when grounp_01 has more children.
 		if (player_data.game_type!="wot_deathmatch")
@@ -104,8 +101,7 @@ public class network_manager : MonoBehaviour {
 			}
 		}
 		
-		int tank_hp;
-		tank_hp=((int)(player_data.final_armor));
+		int tank_hp=(int)player_data.final_armor;
 		// AllBuffered keeps this call for players who connect later, so they also set up this
 		// tank.
 		clone_tank.GetComponent<uLink.NetworkView>().RPC("setup_tank",uLink.RPCMode.AllBuffered,grounp_name,player_data.player_name,player_data.player_id,tank_hp );
@@ -125,18 +121,16 @@ public class network_manager : MonoBehaviour {
 	}
 	
 	public void  setup_terrain (){
-		Terrain terrain = null;
-		terrain=Terrain.activeTerrain;
+		Terrain terrain=Terrain.activeTerrain;
 		// Clamping keeps every value below under its top value; at graphic 0.5 trees draw to 1350,
 		// billboards to 85, detail density is 0.325 and detail distance 130.
 		player_data.graphic=Mathf.Clamp(player_data.graphic,0,0.99f);
-		terrain.treeDistance=(((player_data.graphic *1700)+500));
-		terrain.treeBillboardDistance=(((player_data.graphic *170)));
-		terrain.detailObjectDensity=(((player_data.graphic *0.65f)));
-		terrain.detailObjectDistance=(((player_data.graphic *200)+30));
+		terrain.treeDistance=player_data.graphic *1700+500;
+		terrain.treeBillboardDistance=player_data.graphic *170;
+		terrain.detailObjectDensity=player_data.graphic *0.65f;
+		terrain.detailObjectDistance=player_data.graphic *200+30;
 		
-		GameObject sun = null;
-		sun=GameObject.FindWithTag("sun");
+		GameObject sun=GameObject.FindWithTag("sun");
 		if (sun)
 		{
 			// Shadows turn on only from graphic 0.4; at 0.4 the shadow distance is 50.
@@ -147,7 +141,7 @@ public class network_manager : MonoBehaviour {
 			else
 			{
 				sun.light.shadows=LightShadows.Hard ;
-				QualitySettings.shadowDistance=(((player_data.graphic *50)+30));
+				QualitySettings.shadowDistance=player_data.graphic *50+30;
 			}
 		}
 		

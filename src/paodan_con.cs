@@ -34,7 +34,7 @@ public class paodan_con : MonoBehaviour
     public virtual void OnTriggerEnter(Collider other)
     {
         // Contact with the firing tank's own weapon object is ignored.
-        if ((other.gameObject != weapon_con.gameObject))
+        if (other.gameObject != weapon_con.gameObject)
         {
 
             // Only the owning client applies effects, so a hit is applied once, but every client

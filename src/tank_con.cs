@@ -128,8 +128,7 @@ public class tank_con : UnityEngine.MonoBehaviour
 		rigidbody.centerOfMass = centerOfMass;
 		player_score = 0;
 		player_dead = 0;
-		lod_con lod_con = default(lod_con);
-		lod_con = ((lod_con)gameObject.GetComponent("lod_con"));
+		lod_con lod_con = (lod_con)gameObject.GetComponent("lod_con");
 		paotai = lod_con.tank_paotai;
 		paoguan = lod_con.tank_paoguan;
 		lvdai = lod_con.tank_lvdai;
@@ -137,9 +136,9 @@ public class tank_con : UnityEngine.MonoBehaviour
 		camera_aim.SetActive(false);
 		camera_aim.transform.parent = paoguan.transform;
 		tank_feixu.SetActive(false);
-		if ((bool)GameObject.FindWithTag("explo"))
+		if (GameObject.FindWithTag("explo"))
 		{
-			explosion_manager = ((explosion_manager)GameObject.FindWithTag("explo").GetComponent("explosion_manager"));
+			explosion_manager = (explosion_manager)GameObject.FindWithTag("explo").GetComponent("explosion_manager");
 		}
 		tank_cur_hp = tank_hp;
 		dead = false;
@@ -167,11 +166,10 @@ public class tank_con : UnityEngine.MonoBehaviour
 			tank_data_setup();
 		}
 		yield return new WaitForSeconds(0.2f);
-		int temp_int = default(int);
 		if (pos_manager.pos != null)
 		{
-			temp_int = UnityEngine.Random.Range(0, pos_manager.pos.Length);
-			reborn(pos_manager.pos[temp_int], pos_manager.rot[temp_int]);
+			int pos_id = UnityEngine.Random.Range(0, pos_manager.pos.Length);
+			reborn(pos_manager.pos[pos_id], pos_manager.rot[pos_id]);
 		}
 	}
 
@@ -203,7 +201,7 @@ public class tank_con : UnityEngine.MonoBehaviour
 		aim_dir = aim_dir.normalized;
 		if (move)
 		{
-			if ((bool)camera_player)
+			if (camera_player)
 			{
 				tank_dir = camera_player.transform.TransformDirection(move_dir);
 				tank_dir = transform.InverseTransformDirection(tank_dir);
@@ -289,7 +287,7 @@ public class tank_con : UnityEngine.MonoBehaviour
 
 	public virtual void FixedUpdate()
 	{
-		if ((bool)camera_player)
+		if (camera_player)
 		{
 			cam_dir = paotai.transform.InverseTransformDirection(camera_player.transform.forward);
 			paotai.transform.Rotate(new Vector3(0, 0, cam_dir.x) * 20);
@@ -383,15 +381,15 @@ public class tank_con : UnityEngine.MonoBehaviour
 			GameObject clone_paodan = null;
 			if (weapon_type == 0)
 			{
-				clone_paodan = ((GameObject)UnityEngine.Object.Instantiate(paodan_hit, paodan_hit.transform.position, paodan_hit.transform.rotation));
+				clone_paodan = (GameObject)UnityEngine.Object.Instantiate(paodan_hit, paodan_hit.transform.position, paodan_hit.transform.rotation);
 			}
 			else if (weapon_type == 1)
 			{
-				clone_paodan = ((GameObject)UnityEngine.Object.Instantiate(paodan_bomb, paodan_bomb.transform.position, paodan_bomb.transform.rotation));
+				clone_paodan = (GameObject)UnityEngine.Object.Instantiate(paodan_bomb, paodan_bomb.transform.position, paodan_bomb.transform.rotation);
 			}
 			else if (weapon_type == 2)
 			{
-				clone_paodan = ((GameObject)UnityEngine.Object.Instantiate(paodan_nuke, paodan_nuke.transform.position, paodan_nuke.transform.rotation));
+				clone_paodan = (GameObject)UnityEngine.Object.Instantiate(paodan_nuke, paodan_nuke.transform.position, paodan_nuke.transform.rotation);
 			}
 			clone_paodan.transform.parent = null;
 			clone_paodan.SetActive(true);
@@ -492,15 +490,15 @@ public class tank_con : UnityEngine.MonoBehaviour
 		GameObject clone_paodan = null;
 		if (type_in == 0)
 		{
-			clone_paodan = ((GameObject)UnityEngine.Object.Instantiate(paodan_hit, pos_in, paodan_hit.transform.rotation));
+			clone_paodan = (GameObject)UnityEngine.Object.Instantiate(paodan_hit, pos_in, paodan_hit.transform.rotation);
 		}
 		else if (type_in == 1)
 		{
-			clone_paodan = ((GameObject)UnityEngine.Object.Instantiate(paodan_bomb, pos_in, paodan_hit.transform.rotation));
+			clone_paodan = (GameObject)UnityEngine.Object.Instantiate(paodan_bomb, pos_in, paodan_hit.transform.rotation);
 		}
 		else if (type_in == 2)
 		{
-			clone_paodan = ((GameObject)UnityEngine.Object.Instantiate(paodan_nuke, pos_in, paodan_hit.transform.rotation));
+			clone_paodan = (GameObject)UnityEngine.Object.Instantiate(paodan_nuke, pos_in, paodan_hit.transform.rotation);
 		}
 		clone_paodan.transform.parent = null;
 		clone_paodan.SetActive(true);
@@ -515,7 +513,7 @@ public class tank_con : UnityEngine.MonoBehaviour
 		tank_fire_effect.Emit();
 		tank_fire_smoke.Emit();
 		yield return new WaitForSeconds(0.04f);
-		if ((bool)camera_player)
+		if (camera_player)
 		{
 			camera_player.transform.position -= camera_player.transform.forward * 5;
 		}
@@ -564,9 +562,8 @@ public class tank_con : UnityEngine.MonoBehaviour
 		}
 		if (((uLink.NetworkView)GetComponent(typeof(uLink.NetworkView))).isMine && !(dead_time > 0) && dead && tank_cur_hp <= 0)
 		{
-			int temp_int = default(int);
-			temp_int = UnityEngine.Random.Range(0, pos_manager.pos.Length);
-			reborn(pos_manager.pos[temp_int], pos_manager.rot[temp_int]);
+			int pos_id = UnityEngine.Random.Range(0, pos_manager.pos.Length);
+			reborn(pos_manager.pos[pos_id], pos_manager.rot[pos_id]);
 		}
 		if (tank_cur_hp > 0 && dead)
 		{
@@ -606,11 +603,10 @@ public class tank_con : UnityEngine.MonoBehaviour
 		player_name = name_in;
 		player_id = id_in;
 		tank_hp = armor_in;
-		GameObject temp_obj = null;
-		temp_obj = GameObject.Find(grounp_in);
-		if ((bool)temp_obj)
+		GameObject grounp = GameObject.Find(grounp_in);
+		if (grounp)
 		{
-			transform.parent = temp_obj.transform;
+			transform.parent = grounp.transform;
 		}
 		if (((uLink.NetworkView)GetComponent(typeof(uLink.NetworkView))).isMine)
 		{

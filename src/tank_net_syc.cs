@@ -28,10 +28,9 @@ public class tank_net_syc : MonoBehaviour {
 
 	public virtual void Awake() {
 		// Requires a lod_con component on the same object, or the turret lookups below throw.
-		lod_con lod_con1 = null;
-		lod_con1 = (lod_con)gameObject.GetComponent("lod_con");
-		tank_paotai = lod_con1.tank_paotai;
-		tank_paoguan = lod_con1.tank_paoguan;
+		lod_con lod_con = (lod_con)gameObject.GetComponent("lod_con");
+		tank_paotai = lod_con.tank_paotai;
+		tank_paoguan = lod_con.tank_paoguan;
 	}
 
 	public virtual void Start() {

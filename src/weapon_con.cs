@@ -256,16 +256,15 @@ public class weapon_con : MonoBehaviour {
 	/// </summary>
 	public void  do_damage ( int damage_in ,   Collider collider_in ,  int paid_type_in ){
 		if(collider_in.GetComponent(typeof(uLink.NetworkView))){
-			tank_con eny_tank_hp=null;
-			eny_tank_hp=(tank_con)collider_in.GetComponent("tank_con");
+			tank_con eny_tank_con=(tank_con)collider_in.GetComponent("tank_con");
 			
 			// A kill is scored only when the target still has HP and this hit is at least its
 			// current HP.
-			if(damage_in>=eny_tank_hp.tank_cur_hp && eny_tank_hp.tank_cur_hp>0) this.tank_con.player_score+=1;
+			if(damage_in>=eny_tank_con.tank_cur_hp && eny_tank_con.tank_cur_hp>0) this.tank_con.player_score+=1;
 			
 			// Damage is sent only to tanks this client does not own and that are still alive, so
 			// tanks never damage themselves.
-			if(!((uLink.NetworkView)collider_in.gameObject.GetComponent(typeof(uLink.NetworkView))).isMine && eny_tank_hp.tank_cur_hp>0){
+			if(!((uLink.NetworkView)collider_in.gameObject.GetComponent(typeof(uLink.NetworkView))).isMine && eny_tank_con.tank_cur_hp>0){
 				((uLink.NetworkView)collider_in.gameObject.GetComponent(typeof(uLink.NetworkView))).RPC("get_damage",uLink.RPCMode.All,damage_in,this.tank_con.player_name,this.tank_con.player_id,paid_type_in);
 			}
 		}
