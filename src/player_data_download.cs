@@ -115,11 +115,11 @@ public class player_data_download: MonoBehaviour{
 		if(string.IsNullOrEmpty(data_WWW.error))
 		{
 			print(data_WWW.text);
-			all_player_data = data_WWW.text.Split(new Char []{'/','/'});
+			all_player_data = data_WWW.text.Split('/');
 			player_data.all_player_data = all_player_data;
-			player_data.player_all_ammo = all_player_data[0].Split(new Char[]{'?','?'});
-			player_data.player_tank_repair_string = all_player_data[7].Split(new Char[]{'?','?'});
-			player_data.player_tank_upgrade_string  = all_player_data[8].Split(new Char[]{'?','?'});
+			player_data.player_all_ammo = all_player_data[0].Split('?');
+			player_data.player_tank_repair_string = all_player_data[7].Split('?');
+			player_data.player_tank_upgrade_string  = all_player_data[8].Split('?');
 			player_data.player_data_read();
 		}
 	}
@@ -132,7 +132,7 @@ public class player_data_download: MonoBehaviour{
 		if(string.IsNullOrEmpty(data_WWW.error))
 		{
 			print(data_WWW.text);
-			all_tank_data = data_WWW.text.Split(new Char []{'/','/'});
+			all_tank_data = data_WWW.text.Split('/');
 			player_data.all_tank_data = all_tank_data;
 			main_ui.refresh_data();
 		}
@@ -151,7 +151,7 @@ public class player_data_download: MonoBehaviour{
 			print(data_WWW.text);
 			if(data_WWW.text != "fuckyou")
 			{
-				string[] data_back = data_WWW.text.Split(new Char []{'/','/'});
+				string[] data_back = data_WWW.text.Split('/');
 				player_data.all_player_data[6] = data_back[2];
 				player_data.all_player_data[1] = data_back[0];
 				player_data.all_player_data[2] = data_back[1];
@@ -221,7 +221,7 @@ public class player_data_download: MonoBehaviour{
 			print(data_WWW.text);
 			if(data_WWW.text != "fuckyou")
 			{
-				string[] data_back = data_WWW.text.Split(new Char[]{'/','/'});
+				string[] data_back = data_WWW.text.Split('/');
 				player_data.all_player_data[2] = data_back[0];
 				player_data.all_player_data[4] = data_back[1];
 				player_data.all_player_data[5] = player_data.player_cur_tank.ToString();
@@ -246,7 +246,7 @@ public class player_data_download: MonoBehaviour{
 			print(data_WWW.text);
 			if(data_WWW.text != "fuckyou")
 			{
-				string[] data_back = data_WWW.text.Split(new Char[]{'/','/'});
+				string[] data_back = data_WWW.text.Split('/');
 				player_data.all_player_data[1] = data_back[0];
 				player_data.all_player_data[2] = data_back[1];
 				player_data.player_all_ammo[int.Parse(data_back[3])] = data_back[2];
@@ -272,7 +272,7 @@ public class player_data_download: MonoBehaviour{
 			print(data_WWW.text);
 			if(data_WWW.text != "fuckyou")
 			{
-				string[] data_back = data_WWW.text.Split(new Char[]{'/','/'});
+				string[] data_back = data_WWW.text.Split('/');
 				player_data.all_player_data[1] = data_back[0];
 				player_data.player_tank_repair_string[int.Parse(data_back[3])] = data_back[1];
 				player_data.player_repair_time_last[int.Parse(data_back[3])] = int.Parse(data_back[2]);
@@ -298,7 +298,7 @@ public class player_data_download: MonoBehaviour{
 			print(data_WWW.text);
 			if(data_WWW.text != "fuckyou")
 			{
-				string[] data_back = data_WWW.text.Split(new Char[]{'/','/'});
+				string[] data_back = data_WWW.text.Split('/');
 				player_data.all_player_data[2] = data_back[0];
 				player_data.player_tank_repair_string[int.Parse(data_back[3])] = data_back[1];
 				player_data.player_repair_time_last[int.Parse(data_back[3])] = int.Parse(data_back[2]);
@@ -321,9 +321,9 @@ public class player_data_download: MonoBehaviour{
 			print(data_WWW.text);
 			if(data_WWW.text != "fuckyou")
 			{
-				string[] data_back = data_WWW.text.Split(new Char[]{'?','?'});
-				string[] tank_repair = data_back[0].Split(new Char[]{'/','/'});
-				string[] tank_time_last = data_back[1].Split(new Char[]{'/','/'});
+				string[] data_back = data_WWW.text.Split('?');
+				string[] tank_repair = data_back[0].Split('/');
+				string[] tank_time_last = data_back[1].Split('/');
 				player_data.player_tank_repair_string = tank_repair;
 				int i=0;
 				foreach(var tank_time in tank_time_last)
@@ -349,9 +349,9 @@ public class player_data_download: MonoBehaviour{
 			print(data_WWW.text);
 			if(data_WWW.text != "fuckyou")
 			{
-				string[] data_back = data_WWW.text.Split(new Char[]{'?','?'});
-				string[] tank_upgrade = data_back[0].Split(new Char[]{'/','/'});
-				string[] tank_time_last = data_back[1].Split(new Char[]{'/','/'});
+				string[] data_back = data_WWW.text.Split('?');
+				string[] tank_upgrade = data_back[0].Split('/');
+				string[] tank_time_last = data_back[1].Split('/');
 				player_data.player_tank_upgrade_string = tank_upgrade;
 				for(int i=0;i<tank_upgrade.Length;i++)
 				{
@@ -378,7 +378,7 @@ public class player_data_download: MonoBehaviour{
 			print(data_WWW.text);
 			if(data_WWW.text != "fuckyou")
 			{
-				string[] data_back = data_WWW.text.Split(new Char[]{'/','/'});
+				string[] data_back = data_WWW.text.Split('/');
 				player_data.all_player_data[1] = data_back[0];
 				player_data.player_tank_upgrade_string[int.Parse(data_back[3])] = data_back[1];
 				player_data.player_upgrade_time_last[int.Parse(data_back[3])] = int.Parse(data_back[2]);
@@ -404,7 +404,7 @@ public class player_data_download: MonoBehaviour{
 			print(data_WWW.text);
 			if(data_WWW.text != "fuckyou")
 			{
-				string[] data_back = data_WWW.text.Split(new Char[]{'/','/'});
+				string[] data_back = data_WWW.text.Split('/');
 				player_data.all_player_data[2] = data_back[0];
 				player_data.player_tank_upgrade_string[int.Parse(data_back[3])] = data_back[1];
 				player_data.player_upgrade_time_last[int.Parse(data_back[3])] = int.Parse(data_back[2]);
@@ -427,7 +427,7 @@ public class player_data_download: MonoBehaviour{
 			print(data_WWW.text);
 			if(data_WWW.text != "fuckyou")
 			{
-				string[] data_back = data_WWW.text.Split(new Char[]{'/','/'});
+				string[] data_back = data_WWW.text.Split('/');
 				player_data.all_player_data[1] = data_back[0];
 				player_data.all_player_data[2] = data_back[1];
 				player_data.all_player_data[5] = player_data.player_cur_tank.ToString();
@@ -448,12 +448,12 @@ public class player_data_download: MonoBehaviour{
 		if(string.IsNullOrEmpty(data_WWW.error))
 		{
 			print(data_WWW.text);
-			string[] data_back = data_WWW.text.Split(new Char[]{'/','/'});
+			string[] data_back = data_WWW.text.Split('/');
 			player_data.wot_oil_price = int.Parse(data_back[0]);
 			player_data.wot_repair_finish_price = float.Parse(data_back[1], System.Globalization.CultureInfo.InvariantCulture);
 			player_data.wot_upgrade_price = int.Parse(data_back[2]);
 			player_data.wot_upgrade_finshi_price = float.Parse(data_back[3], System.Globalization.CultureInfo.InvariantCulture);
-			player_data.wot_masterserver = data_back[4].Split(new Char[]{',',','});
+			player_data.wot_masterserver = data_back[4].Split(',');
 			player_data.wot_nuke_reload_time = float.Parse(data_back[5], System.Globalization.CultureInfo.InvariantCulture);
 			player_data.wot_dead_time = float.Parse(data_back[6], System.Globalization.CultureInfo.InvariantCulture);
 			player_data.wot_reborn_price = int.Parse(data_back[7]);
